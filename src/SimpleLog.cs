@@ -1,0 +1,92 @@
+using System;
+using System.Text;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// 简单文件日志
+/// </summary>
+public static class SimpleLog
+{
+    /// <summary>
+    /// 输入Log日志，自动以时间目录存储
+    /// </summary>
+    /// <param name="content"></param>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void Log(string content)
+    {
+        // Entries written without a tag are marked "DEFAULT".
+        Log(content, "DEFAULT");
+    }
+
+    /// <summary>
+    /// 输入Log日志，自动以时间目录存储
+    /// </summary>
+    /// <param name="ex"></param>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void Log(Exception ex)
+    {
+        Log(ex.ToString(), "DEFAULT");
+    }
+    /// <summary>
+    /// 输入Log日志，自动以时间目录存储
+    /// </summary>
+    /// <param name="ex"></param>
+    /// <param name="Marque"></param>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void Log(Exception ex, string Marque)
+    {
+        Log(ex.ToString(), Marque);
+    }
+    /// <summary>
+    /// 输入Log日志，自动以时间目录存储
+    /// </summary>
+    /// <param name="content"></param>
+    /// <param name="Marque"></param>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void Log(string content, string Marque)
+    {
+        // Any failure while writing the log is swallowed, so logging never throws into the caller.
+        try
+        {
+            // The path is BaseDirectory\log\yyyy-MM-dd\yyyy-MM-dd.txt, giving one folder and one
+            // file per day. Each folder is created on first use.
+            string dir = @"\log";
+            string dirYMD = AppDomain.CurrentDomain.BaseDirectory;
+            if (!string.IsNullOrEmpty(dirYMD))
+            {
+                dirYMD = AppDomain.CurrentDomain.BaseDirectory + dir;
+                if (!Directory.Exists(dirYMD))
+                {
+                    Directory.CreateDirectory(dirYMD);
+                }
+                dirYMD = dirYMD + @"\" + DateTime.Now.ToString("yyyy-MM-dd");
+                if (!Directory.Exists(dirYMD))
+                {
+                    Directory.CreateDirectory(dirYMD);
+                }
+                dirYMD = dirYMD + @"\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
+                if (!File.Exists(dirYMD))
+                {
+                    FileStream fs1 = File.Create(dirYMD);
+                    fs1.Close();
+                }
+                 //打开文件
+               if (File.Exists(dirYMD))
+               {
+                   // true appends to the file. The writer is opened and closed on every call.
+                   StreamWriter sw = new StreamWriter(dirYMD, true, Encoding.Default);
+                   // hh is a 12-hour hour with no AM/PM marker. The tag follows the time with no
+                   // space.
+                   sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + Marque + "：" + content);
+                    sw.Close();
+               }
+            }
+        }
+        catch 
+        {
+            
+        }
+
+    }
+}
