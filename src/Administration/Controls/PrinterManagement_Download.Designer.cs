@@ -46,7 +46,7 @@ namespace Administration.Controls
             this.BtnInstall.Name = "BtnInstall";
             this.BtnInstall.Size = new System.Drawing.Size(80, 25);
             this.BtnInstall.TabIndex = 10;
-            this.BtnInstall.Tag = "1";
+            this.BtnInstall.Tag = "true";
             this.BtnInstall.Text = "立即下载";
             this.BtnInstall.UseVisualStyleBackColor = true;
             this.BtnInstall.Click += new System.EventHandler(this.BtnInstall_Click);

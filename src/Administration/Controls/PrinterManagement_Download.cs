@@ -74,7 +74,7 @@ namespace Administration.Controls
         /// <summary>
         ///  连接类型
         /// </summary>
-        private static int connectType = 0;
+        private int connectType = 0;
         public int ConnectType
         {
             get { return connectType; }
@@ -86,9 +86,6 @@ namespace Administration.Controls
             Button but = (Button)sender;
             try
             {
-                // The designer sets Tag to "1", which Convert.ToBoolean rejects with a
-                // FormatException; the catch below logs it, but the button stays hidden since it
-                // was hidden before the try.
                 if (Convert.ToBoolean(but.Tag.ToString()))
                 {
                     //开始下载
@@ -116,9 +113,7 @@ namespace Administration.Controls
                 //开始下载
                 var result = false;
                 var type = "";
-                // connectType is static, so every row shares one value and setting ConnectType on
-                // any row changes the log label for all of them. Values outside 0 to 2 log an
-                // empty type.
+                // Each row keeps its own connectType. Values outside 0 to 2 log an empty type.
                 switch (connectType)
                 {
                     case 0:

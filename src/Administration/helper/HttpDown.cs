@@ -6,7 +6,6 @@ using System.Net;
 using System.Diagnostics;
 using System.Management;
 using System.Printing;
-using NorviTraLogHelper;
 
 namespace Administration.helper
 {

@@ -6,7 +6,6 @@ using Administration.helper;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HPRT.Model.SCALE;
 using NorviTra.SignIn;
 namespace NorviTra.SignIn
 {

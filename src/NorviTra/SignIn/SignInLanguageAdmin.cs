@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using System.Xml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HPRT.Model.SCALE;
 using NorviTra.SignIn;
 namespace NorviTra.SignIn
 {
@@ -28,7 +27,7 @@ namespace NorviTra.SignIn
                 // With no resolver, external DTDs and entities are not fetched during Load.
                 doc.XmlResolver = null;
                 doc.Load(path);
-                XmlNode xn = doc.SelectSingleNode(node);
+                XmlNode xn = doc.DocumentElement.SelectSingleNode(node);
                 // An empty attribute name means read the node's inner text instead of an
                 // attribute.
                 returnValue = (attribute.Equals("")) ? xn.InnerText : xn.Attributes[attribute].Value;
@@ -51,7 +50,7 @@ namespace NorviTra.SignIn
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.XmlResolver = null;
                 xmldoc.Load(path);
-                XmlNode xn = xmldoc.SelectSingleNode(node);
+                XmlNode xn = xmldoc.DocumentElement.SelectSingleNode(node);
                 xn.InnerText = value;
                 xmldoc.Save(path);
             }

@@ -170,135 +170,106 @@ namespace NorviTra.SignIn
             {
                 SignInStruct.appKey = appKey;
                 SignInStruct.appId = appId;
-                string datetime = "";
                 string remember = SignInLanguageAdmin.Read(SignInLanguageAdmin._DefaultLanguage, "remember", "");   //加载本地是否保存密码
                 if (Convert.ToBoolean(remember) == false)
                     return false;
                 string account = SignInLanguageAdmin.Read(SignInLanguageAdmin._DefaultLanguage, "account", "");  //账户
                 string password = SignInLanguageAdmin.Read(SignInLanguageAdmin._DefaultLanguage, "password", "");  //密码
-                if (SignInPublic.IsEmail(account.Replace("\0", "")))
-                {
-                    //邮箱账户登陆
-                    #region 邮箱登陆
-                    SignInStruct.SignInEmail sIS = new SignInStruct.SignInEmail();
-                    sIS.phone = "";  //电话号码
-                    sIS.signature = "";
-                    sIS.requestType = "POST";
-                    sIS.fun = "dologin";
-                    sIS.appId = SignInStruct.appId;
-                    sIS.email = account.Replace("\0", ""); //账号可以是手机号邮箱等方式，如果账户为邮箱方式，再无需传递phone参数 限制长度在128之内
-                    sIS.accountType = "email";
-                    sIS.password = password.Replace("\0", "");
-                    if (sIS.password.Length < 6 || sIS.password.Length > 16)
-                    {
-                        Administration.helper.Public.Tipsshow(language._Plsbb);
-                        return false;
-                    }
-                    ServicePointManager.Expect100Continue = true;
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                    sIS.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
-                    IDictionary<string, string> dic = new SortedDictionary<string, string>();
-                    foreach (FieldInfo item in sIS.GetType().GetFields())
-                    {
-                        if (item.Name == "timestam")
-                        {
-                            dic.Add("secret", SignInStruct.appKey);
-                        }
-                        else
-                        {
-                            dic.Add(item.Name, item.GetValue(sIS).ToString());
-                        }
-                    }
-                    sIS.signature = SignInPublic.SHA(SignInPublic.GetSignContent(dic));
-                    NameValueCollection parameters = new NameValueCollection();
-                    foreach (FieldInfo item in sIS.GetType().GetFields())
-                    {
-                        parameters.Add(item.Name, item.GetValue(sIS).ToString());
-                    }
-                    WebClient client = new WebClient();
-                    client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
-                    var result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
-                    datetime = Encoding.UTF8.GetString(result);
-                    var RReturn = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(datetime);
-                    if (RReturn.Success.ToLower() == "true")
-                    {
-                        SignInPublic.userId = RReturn.data.userid;
-                        SignInPublic.head_pic = RReturn.data.head_pic;
-                        SignInPublic.token = RReturn.data.token;
-                        SignInPublic.phone = RReturn.data.phone;
-                        SignInPublic.email = RReturn.data.email;
-                        SignInPublic.userName = RReturn.data.username;
-                        SignInStruct.accountNumber = sIS.email;
-                        return true;
-                    }
-                    else
-                        SignInStruct.accountNumber = string.Empty;
-                        #endregion 邮箱登陆
-                }
-                else if (SignInPublic.IsPhoneNumber(account.Replace("\0", "")))
-                {
-                    //手机号账户登陆
-                    #region 手机号登陆
-                    SignInStruct.SignIn sIS = new SignInStruct.SignIn();
-                    sIS.phone = account.Replace("\0", "");  //电话号码
-                    sIS.signature = "";
-                    sIS.requestType = "POST";
-                    sIS.fun = "dologin";
-                    sIS.appId = SignInStruct.appId;
-                    sIS.accountType = "phone"; //账户类型 email邮箱 phone手机号
-                    sIS.password = password.Replace("\0", "");
-                    if (sIS.password.Length < 6 || sIS.password.Length > 16)
-                    {
-                        Administration.helper.Public.Tipsshow(language._Plsbb);
-                        return false;
-                    }
-                    sIS.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
-                    IDictionary<string, string> dic = new SortedDictionary<string, string>();
-                    foreach (FieldInfo item in sIS.GetType().GetFields())
-                    {
-                        if (item.Name == "timestam")
-                        {
-                            dic.Add("secret", SignInStruct.appKey);
-                        }
-                        else
-                        {
-                            dic.Add(item.Name, item.GetValue(sIS).ToString());
-                        }
-                    }
-                    sIS.signature = SignInPublic.SHA(SignInPublic.GetSignContent(dic));
-                    NameValueCollection parameters = new NameValueCollection();
-                    foreach (FieldInfo item in sIS.GetType().GetFields())
-                    {
-                        parameters.Add(item.Name, item.GetValue(sIS).ToString());
-                    }
-                    WebClient client = new WebClient();
-                    ServicePointManager.Expect100Continue = true;
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                    client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
-                    var result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
-                    datetime = Encoding.UTF8.GetString(result);
-                    var RReturn = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(datetime);
-                    if (RReturn.Success.ToLower() == "true")
-                    {
-                        SignInPublic.userId = RReturn.data.userid;
-                        SignInPublic.head_pic = RReturn.data.head_pic;
-                        SignInPublic.token = RReturn.data.token;
-                        SignInPublic.phone = RReturn.data.phone;
-                        SignInPublic.email = RReturn.data.email;
-                        SignInPublic.userName = RReturn.data.username;
-                        SignInStruct.accountNumber = sIS.phone;
-                        return true;
-                    }
-                        #endregion 手机号登陆
-                        return false;
-                }
+                var RReturn = Login(account, password);
+                return RReturn != null && RReturn.Success.ToLower() == "true";
             }
             catch (Exception ex)
             {
                 Administration.helper.LogHelper.eventErrorLogUpdata("SignInLogIn_AutoSignin：", ex.ToString());
                 return false;
             }
-            return false;
+        }
+
+        /// <summary>
+        /// 账号密码登陆，AutoSignin 与 FormLogIn 共用：邮箱或手机号账户，成功时填写 SignInPublic 与
+        /// SignInStruct.accountNumber；账户不是邮箱或手机号、密码长度不符时返回 null
+        /// </summary>
+        public static SignInJson.RegistrationReturn1 Login(string account, string password)
+        {
+            object sIS;
+            string accountNumber;
+            if (SignInPublic.IsEmail(account.Replace("\0", "")))
+            {
+                //邮箱账户登陆
+                SignInStruct.SignInEmail email = new SignInStruct.SignInEmail();
+                email.phone = "";  //电话号码
+                email.signature = "";
+                email.requestType = "POST";
+                email.fun = "dologin";
+                email.appId = SignInStruct.appId;
+                email.email = account.Replace("\0", ""); //账号可以是手机号邮箱等方式，如果账户为邮箱方式，再无需传递phone参数 限制长度在128之内
+                email.accountType = "email";
+                email.password = password.Replace("\0", "");
+                email.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
+                accountNumber = email.email;
+                sIS = email;
+            }
+            else if (SignInPublic.IsPhoneNumber(account.Replace("\0", "")))
+            {
+                //手机号账户登陆
+                SignInStruct.SignIn phone = new SignInStruct.SignIn();
+                phone.phone = account.Replace("\0", "");  //电话号码
+                phone.signature = "";
+                phone.requestType = "POST";
+                phone.fun = "dologin";
+                phone.appId = SignInStruct.appId;
+                phone.accountType = "phone"; //账户类型 email邮箱 phone手机号
+                phone.password = password.Replace("\0", "");
+                phone.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
+                accountNumber = phone.phone;
+                sIS = phone;
+            }
+            else
+                return null;
+            string pwd = password.Replace("\0", "");
+            if (pwd.Length < 6 || pwd.Length > 16)
+            {
+                Administration.helper.Public.Tipsshow(language._Plsbb);
+                return null;
+            }
+            ServicePointManager.Expect100Continue = true;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            IDictionary<string, string> dic = new SortedDictionary<string, string>();
+            foreach (FieldInfo item in sIS.GetType().GetFields())
+            {
+                if (item.Name == "timestam")
+                {
+                    dic.Add("secret", SignInStruct.appKey);
+                }
+                else
+                {
+                    dic.Add(item.Name, item.GetValue(sIS).ToString());
+                }
+            }
+            sIS.GetType().GetField("signature").SetValue(sIS, SignInPublic.SHA(SignInPublic.GetSignContent(dic)));
+            NameValueCollection parameters = new NameValueCollection();
+            foreach (FieldInfo item in sIS.GetType().GetFields())
+            {
+                parameters.Add(item.Name, item.GetValue(sIS).ToString());
+            }
+            WebClient client = new WebClient();
+            client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
+            var result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
+            string datetime = Encoding.UTF8.GetString(result);
+            var RReturn = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(datetime);
+            if (RReturn.Success.ToLower() == "true")
+            {
+                SignInPublic.userId = RReturn.data.userid;
+                SignInPublic.head_pic = RReturn.data.head_pic;
+                SignInPublic.token = RReturn.data.token;
+                SignInPublic.phone = RReturn.data.phone;
+                SignInPublic.email = RReturn.data.email;
+                SignInPublic.userName = RReturn.data.username;
+                SignInStruct.accountNumber = accountNumber;
+            }
+            else
+                SignInStruct.accountNumber = string.Empty;
+            return RReturn;
         }
     }
 }
