@@ -12,7 +12,9 @@ public static class Installer
 {
     public static int Main(string[] args)
     {
-        if (args.Length != 3 || args[0] != "-i" || args[2] != "-s")
+        // Mono reads "\ " as an escape, so "-i PATH\ -s" can come as "-i", "PATH-s".
+        string line = string.Join(" ", args);
+        if (!line.StartsWith("-i ") || !line.EndsWith("-s"))
         {
             Console.Error.WriteLine("usage: -i PATH -s");
             return 2;

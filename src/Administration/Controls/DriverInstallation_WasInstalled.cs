@@ -207,8 +207,8 @@ namespace Administration.Controls
                     };
                     this.Invoke(action, new object[] { "" });
                 }
-
-                 TxtState.Text = helper.language.Unloaded;
+                else
+                    TxtState.Text = helper.language.Unloaded;
             }
             catch (Exception ex)
             {

@@ -104,7 +104,7 @@ namespace Administration.helper
                 bool flag = true;
                 while (flag)
                 {
-                    tempPath = AppDomain.CurrentDomain.BaseDirectory + @"down\" + i.ToString();
+                    tempPath = AppDomain.CurrentDomain.BaseDirectory + @"down\" + i.ToString() + @"\";
                     Directory.CreateDirectory(tempPath);
                     try
                     {

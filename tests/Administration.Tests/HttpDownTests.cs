@@ -1,0 +1,84 @@
+using Administration.helper;
+using ICSharpCode.SharpZipLib.Zip;
+using Microsoft.CSharp;
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace Administration.Tests
+{
+    public class HttpDownTests : AppBaseTest
+    {
+        /// <summary>
+        /// Serves the given files once each from a loopback listener; any other name gets 404.
+        /// </summary>
+        internal static string Serve(int requests, params Tuple<string, byte[]>[] files)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string prefix = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            new Thread(() =>
+            {
+                for (int i = 0; i < requests; i++)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    Tuple<string, byte[]> file = Array.Find(files, f => "/" + f.Item1 == context.Request.Url.AbsolutePath);
+                    if (file == null)
+                        context.Response.StatusCode = 404;
+                    else
+                        context.Response.OutputStream.Write(file.Item2, 0, file.Item2.Length);
+                    context.Response.Close();
+                }
+                listener.Stop();
+            }) { IsBackground = true }.Start();
+            return prefix;
+        }
+
+        /// <summary>
+        /// A password zip holding setup.exe, which records its arguments beside itself and exits
+        /// with exitCode.
+        /// </summary>
+        private static byte[] InstallerPackage(int exitCode)
+        {
+            string exe = Path.Combine(Path.GetTempPath(), "setup" + exitCode + ".exe");
+            CompilerParameters parameters = new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe };
+            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters,
+                "class Setup { static int Main(string[] a) { System.IO.File.WriteAllText(" +
+                "System.AppDomain.CurrentDomain.BaseDirectory + \"/args.txt\", string.Join(\" \", a)); return " + exitCode + "; } }");
+            Assert.Empty(results.Errors);
+            using (MemoryStream memory = new MemoryStream())
+            {
+                using (ZipOutputStream zip = new ZipOutputStream(memory))
+                {
+                    zip.Password = "mysofware";
+                    zip.PutNextEntry(new ZipEntry("setup.exe"));
+                    byte[] bytes = File.ReadAllBytes(exe);
+                    zip.Write(bytes, 0, bytes.Length);
+                }
+                return memory.ToArray();
+            }
+        }
+
+        [Fact]
+        public void HttpDownloadExtractsThePackageAndTheInstallersExitCodeDecides()
+        {
+            string down = AppDomain.CurrentDomain.BaseDirectory + "down/";
+            string url = Serve(3, Tuple.Create("ok.zip", InstallerPackage(0)), Tuple.Create("bad.zip", InstallerPackage(3)));
+
+            Assert.True(HttpDown.HttpDownload(url + "ok.zip"));
+            Assert.True(File.Exists(down + "setup.exe"));
+            Assert.StartsWith("-i " + AppDomain.CurrentDomain.BaseDirectory + "down", File.ReadAllText(down + "args.txt"));
+
+            Assert.False(HttpDown.HttpDownload(url + "bad.zip"));
+            Assert.False(HttpDown.HttpDownload(url + "missing.zip"));
+        }
+    }
+}
