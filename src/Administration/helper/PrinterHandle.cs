@@ -266,12 +266,13 @@ namespace Administration.helper
                             } while (!isopen && intRetryTime++ < 3);
 
 
-                            // After four failed tries SlaveResponseFailed is raised and the loop
-                            // goes on with the next packet; the final Success is still raised.
+                            // After four failed tries SlaveResponseFailed is raised and the download
+                            // ends without Success.
                             if (!isopen)
                             {
 
                                 this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
+                                return;
                             }
                             else
                             {
@@ -525,8 +526,8 @@ namespace Administration.helper
                         if (!isopen)
                         {
 
-                            // Unlike the Bluetooth path, a packet that is not acknowledged ends
-                            // the download here without Success.
+                            // A packet that is not acknowledged ends the download here without
+                            // Success.
                             this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
                             return;
                         }
@@ -999,12 +1000,13 @@ namespace Administration.helper
                             }
                         } while (!isopen && intUploadTime++ < 3);
 
-                        // After four failed tries the failure is reported and the next packet is
-                        // still sent.
+                        // After four failed tries the failure is reported and the download ends
+                        // without Success.
                         if (!isopen)
                         {
 
                             this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
+                            return;
                         }
                         else
                         {
