@@ -44,14 +44,14 @@ public class TypeConvert
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static Rectangle ToRectangle(string strValue)
     {
-        Regex r = new Regex(@"(\d{0,9}).(\d{0,9})");
+        Regex r = new Regex(@"(\d{0,9}).(\d{0,9}).(\d{0,9}).(\d{0,9})");
         GroupCollection l_oGc = r.Match(strValue).Groups;
         try
         {
-            int x = int.Parse(l_oGc[0].ToString());
-            int y = int.Parse(l_oGc[1].ToString());
-            int width = int.Parse(l_oGc[1].ToString());
-            int height = int.Parse(l_oGc[1].ToString());
+            int x = int.Parse(l_oGc[1].ToString());
+            int y = int.Parse(l_oGc[2].ToString());
+            int width = int.Parse(l_oGc[3].ToString());
+            int height = int.Parse(l_oGc[4].ToString());
             return new Rectangle(x, y, width, height);
         }
         catch (Exception ex)

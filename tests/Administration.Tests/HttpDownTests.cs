@@ -14,9 +14,9 @@ namespace Administration.Tests
     public class HttpDownTests : AppBaseTest
     {
         /// <summary>
-        /// Serves the given files once each from a loopback listener; any other name gets 404.
+        /// Answers the given number of requests on a loopback listener, each with answer's bytes.
         /// </summary>
-        internal static string Serve(int requests, params Tuple<string, byte[]>[] files)
+        internal static string Serve(int requests, Func<HttpListenerContext, byte[]> answer)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -30,11 +30,10 @@ namespace Administration.Tests
                 for (int i = 0; i < requests; i++)
                 {
                     HttpListenerContext context = listener.GetContext();
-                    Tuple<string, byte[]> file = Array.Find(files, f => "/" + f.Item1 == context.Request.Url.AbsolutePath);
-                    if (file == null)
-                        context.Response.StatusCode = 404;
-                    else
-                        context.Response.OutputStream.Write(file.Item2, 0, file.Item2.Length);
+                    byte[] body = answer(context);
+                    context.Response.ContentLength64 = body.Length;
+                    context.Response.KeepAlive = false;
+                    context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
                 }
                 listener.Stop();
@@ -43,10 +42,42 @@ namespace Administration.Tests
         }
 
         /// <summary>
-        /// A password zip holding setup.exe, which records its arguments beside itself and exits
-        /// with exitCode.
+        /// Serves the given files; any other name gets 404.
+        /// </summary>
+        private static string Serve(int requests, params Tuple<string, byte[]>[] files)
+        {
+            return Serve(requests, context =>
+            {
+                Tuple<string, byte[]> file = Array.Find(files, f => "/" + f.Item1 == context.Request.Url.AbsolutePath);
+                if (file != null)
+                    return file.Item2;
+                context.Response.StatusCode = 404;
+                return new byte[0];
+            });
+        }
+
+        /// <summary>
+        /// A password zip holding the installer setup.exe.
         /// </summary>
         private static byte[] InstallerPackage(int exitCode)
+        {
+            using (MemoryStream memory = new MemoryStream())
+            {
+                using (ZipOutputStream zip = new ZipOutputStream(memory))
+                {
+                    zip.Password = "mysofware";
+                    zip.PutNextEntry(new ZipEntry("setup.exe"));
+                    byte[] bytes = Installer(exitCode);
+                    zip.Write(bytes, 0, bytes.Length);
+                }
+                return memory.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// An exe that records its arguments beside itself and exits with exitCode.
+        /// </summary>
+        private static byte[] Installer(int exitCode)
         {
             string exe = Path.Combine(Path.GetTempPath(), "setup" + exitCode + ".exe");
             CompilerParameters parameters = new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe };
@@ -54,24 +85,16 @@ namespace Administration.Tests
                 "class Setup { static int Main(string[] a) { System.IO.File.WriteAllText(" +
                 "System.AppDomain.CurrentDomain.BaseDirectory + \"/args.txt\", string.Join(\" \", a)); return " + exitCode + "; } }");
             Assert.Empty(results.Errors);
-            using (MemoryStream memory = new MemoryStream())
-            {
-                using (ZipOutputStream zip = new ZipOutputStream(memory))
-                {
-                    zip.Password = "mysofware";
-                    zip.PutNextEntry(new ZipEntry("setup.exe"));
-                    byte[] bytes = File.ReadAllBytes(exe);
-                    zip.Write(bytes, 0, bytes.Length);
-                }
-                return memory.ToArray();
-            }
+            return File.ReadAllBytes(exe);
         }
 
         [Fact]
         public void HttpDownloadExtractsThePackageAndTheInstallersExitCodeDecides()
         {
             string down = AppDomain.CurrentDomain.BaseDirectory + "down/";
-            string url = Serve(3, Tuple.Create("ok.zip", InstallerPackage(0)), Tuple.Create("bad.zip", InstallerPackage(3)));
+            byte[] update = Installer(0);
+            string url = Serve(4, Tuple.Create("ok.zip", InstallerPackage(0)), Tuple.Create("bad.zip", InstallerPackage(3)),
+                Tuple.Create("update.exe", update));
 
             Assert.True(HttpDown.HttpDownload(url + "ok.zip"));
             Assert.True(File.Exists(down + "setup.exe"));
@@ -79,6 +102,9 @@ namespace Administration.Tests
 
             Assert.False(HttpDown.HttpDownload(url + "bad.zip"));
             Assert.False(HttpDown.HttpDownload(url + "missing.zip"));
+
+            Assert.True(HttpDown.HttpDownloadUpdate(url + "update.exe"));
+            Assert.Equal(update, File.ReadAllBytes(down + "update.exe"));
         }
     }
 }

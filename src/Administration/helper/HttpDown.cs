@@ -290,7 +290,7 @@ namespace Administration.helper
         /// <param name="url"></param>
         public static bool HttpDownloadUpdate(string url)
         {
-            string exepagh = AppDomain.CurrentDomain.BaseDirectory + @"down\";
+            string exepagh = AppDomain.CurrentDomain.BaseDirectory + @"down\update.exe";
             string tempPath = Path.GetDirectoryName(exepagh);
             Directory.CreateDirectory(tempPath);
             string filepath = tempPath + @"\" + Path.GetFileName(exepagh);
