@@ -16,8 +16,9 @@ bash stubs/build.sh
 export MONO_IOMAP=all
 mkdir -p run/eventlog
 export MONO_EVENTLOG_TYPE="local:$PWD/run/eventlog"
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 set +e
-xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     tests/Administration.Tests/bin/Debug/net48/Administration.Tests.dll -noshadow | tee run/test.log
 status=${PIPESTATUS[0]}
 summary=$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*' run/test.log | tail -1)

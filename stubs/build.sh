@@ -13,7 +13,9 @@ mcs -nologo -out:"$out/bin/Server.exe" -r:System.Web Server.cs
 mcs -nologo -out:"$out/bin/PrinterDevice.exe" PrinterDevice.cs
 mcs -nologo -out:"$out/bin/cmd.exe" Cmd.cs
 gcc -shared -fPIC -o "$out/native/libDriverUninstall.so" DriverUninstall.c
-gcc -shared -fPIC -o "$out/native/libhprtio.so" UsbIo.c
+# The USB library's name is the one UsbObject's DllImport gives.
+usbio=$(sed -n 's/.*DllImport("\([^".]*\)\.dll".*"dalnerix_io_open".*/\1/p' ../src/Administration/helper/UsbObject.cs)
+gcc -shared -fPIC -o "$out/native/lib$usbio.so" UsbIo.c
 password=mysofware
 grep '<Printer ' ../src/Administration/Printers.xml | while read -r line; do
     attr() { echo "$line" | sed -n "s/.* $1=\"\([^\"]*\)\".*/\1/p"; }
