@@ -63,7 +63,8 @@ namespace Administration
             XmlNodeList printers = ReadPrinters();
             foreach (string name in Public.InitLocalprinter())
             {
-                XmlElement printer = null;
+                // An entry with no attributes gives "" where the file has no such model.
+                XmlElement printer = new XmlDocument().CreateElement("Printer");
                 foreach (XmlElement p in printers)
                 {
                     if (p.GetAttribute("Model") == name)
@@ -72,10 +73,10 @@ namespace Administration
                 DriverInstallation_WasInstalled row = new DriverInstallation_WasInstalled();
                 row.Model = name;
                 row.State = helper.language.SuccessfulInstallation;
-                row.Version = printer == null ? "" : printer.GetAttribute("Version");
-                row.Description = printer == null ? "" : printer.GetAttribute("Description");
-                row.Url = printer == null ? "" : printer.GetAttribute("Url");
-                row.SilentUrl = printer == null ? "" : printer.GetAttribute("SilentUrl");
+                row.Version = printer.GetAttribute("Version");
+                row.Description = printer.GetAttribute("Description");
+                row.Url = printer.GetAttribute("Url");
+                row.SilentUrl = printer.GetAttribute("SilentUrl");
                 PanelDriverInstallation.Controls.Add(row);
             }
         }
