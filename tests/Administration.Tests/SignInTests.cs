@@ -3,9 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Web;
 using Xunit;
 
 namespace Administration.Tests
@@ -29,7 +29,13 @@ namespace Administration.Tests
             List<NameValueCollection> posts = new List<NameValueCollection>();
             SignInPublic.urlRegister = HttpDownTests.Serve(requests, context =>
             {
-                NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+                // Not HttpUtility: under Mono, System.Web swaps the configuration system and the program's appSettings go empty.
+                NameValueCollection form = new NameValueCollection();
+                foreach (string pair in new StreamReader(context.Request.InputStream).ReadToEnd().Split('&'))
+                {
+                    string[] parts = pair.Split(new[] { '=' }, 2);
+                    form.Add(WebUtility.UrlDecode(parts[0]), WebUtility.UrlDecode(parts.Length > 1 ? parts[1] : ""));
+                }
                 posts.Add(form);
                 string reply = form["password"] == "secret123"
                     ? "{\"Success\":\"true\",\"ResultCode\":\"0\",\"Reason\":\"\",\"data\":{\"userid\":\"1001\",\"username\":\"Test User\",\"email\":\"user@example.com\",\"phone\":\"13800138000\",\"head_pic\":\"\",\"token\":\"t1\"}}"
