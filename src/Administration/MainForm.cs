@@ -15,6 +15,7 @@ namespace Administration
     public partial class MainForm : Form
     {
         private PrinterHandle printerHandle = new PrinterHandle();
+        private XmlNodeList printers = ReadPrinters();
 
         public MainForm()
         {
@@ -26,7 +27,7 @@ namespace Administration
             }
             CmbPort.SelectedIndex = 0;
             CmbMethod.SelectedIndex = 0;
-            foreach (XmlElement printer in ReadPrinters())
+            foreach (XmlElement printer in printers)
             {
                 PrinterManagement_Download row = new PrinterManagement_Download();
                 row.Model = printer.GetAttribute("Model");
@@ -60,7 +61,6 @@ namespace Administration
             {
                 PanelDriverInstallation.Controls[1].Dispose();
             }
-            XmlNodeList printers = ReadPrinters();
             foreach (string name in Public.InitLocalprinter())
             {
                 // An entry with no attributes gives "" where the file has no such model.
