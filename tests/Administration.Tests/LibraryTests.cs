@@ -141,7 +141,7 @@ namespace Administration.Tests
         }
 
         [Fact]
-        public void GetProductCodeReturnsTheMatchingEntrysCommand()
+        public void GetProductCodeReturnsTheMatchingEntrysGuid()
         {
             string uninstall = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
             string entry = "Test" + Guid.NewGuid().ToString("N");
@@ -152,7 +152,7 @@ namespace Administration.Tests
             }
             try
             {
-                Assert.Equal("MsiExec.exe /X", Uninstall.GetProductCode("Label Driver " + entry));
+                Assert.Equal("6F2A3C1B-0000-4000-8000-000000000001", Uninstall.GetProductCode("Label Driver " + entry));
                 Assert.Equal("", Uninstall.GetProductCode("No such driver " + entry));
             }
             finally

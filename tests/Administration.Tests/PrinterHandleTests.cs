@@ -85,7 +85,7 @@ namespace Administration.Tests
             }
         }
 
-        private static string Run(PrinterPeer peer, Action<PrinterHandle> download, Action<PrinterHandle> onProgress = null)
+        private static string Run(PrinterPeer peer, Action<PrinterHandle> download, Action<PrinterHandle> onProgress = null, List<object[]> reports = null)
         {
             List<DownloadStatus> statuses = new List<DownloadStatus>();
             PrinterHandle handle = new PrinterHandle();
@@ -94,6 +94,8 @@ namespace Administration.Tests
             handle.DownloadAction += (status, param) =>
             {
                 statuses.Add(status);
+                if (param is object[] && reports != null)
+                    reports.Add((object[])param);
                 if (status == DownloadStatus.Progress && onProgress != null)
                     onProgress(handle);
             };
@@ -144,9 +146,12 @@ namespace Administration.Tests
             PrinterPeer peer = new PrinterPeer();
             string file = File(2500);
 
-            string statuses = Run(peer, h => h.PrinterUpdate_Bluetooth(file));
+            List<object[]> reports = new List<object[]>();
+            string statuses = Run(peer, h => h.PrinterUpdate_Bluetooth(file), reports: reports);
 
             Assert.Equal("Start Progress Progress Success", statuses);
+            Assert.Equal(new object[] { "0/3K", 2 }, reports.First());
+            Assert.Equal(2, reports.Last()[1]);
             Assert.Equal("2016 484", string.Join(" ", peer.Packets.Select(p => p.Item2.Length)));
             Assert.All(peer.Packets, p => Assert.True(p.Item3 && p.Item1 == "bluetooth 3F-30-31-0A-00"));
             Assert.Equal(System.IO.File.ReadAllBytes(file), peer.Packets.SelectMany(p => p.Item2).ToArray());
@@ -158,9 +163,12 @@ namespace Administration.Tests
             PrinterPeer peer = new PrinterPeer();
             string file = File(1500);
 
-            string statuses = Run(peer, h => h.DownloadFont(file));
+            List<object[]> reports = new List<object[]>();
+            string statuses = Run(peer, h => h.DownloadFont(file), reports: reports);
 
             Assert.Equal("Start Progress Progress Success", statuses);
+            Assert.Equal(new object[] { "0/2K", 2 }, reports.First());
+            Assert.Equal(2, reports.Last()[1]);
             Assert.All(peer.Packets, p => Assert.True(p.Item3 && p.Item1 == "font_download"));
             Assert.Equal(System.IO.File.ReadAllBytes(file), peer.Packets.SelectMany(p => p.Item2).ToArray());
         }

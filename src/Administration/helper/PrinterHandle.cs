@@ -153,10 +153,9 @@ namespace Administration.helper
                             this.DownloadAction(DownloadStatus.FileIsNull, null);
                             return;
                         }
-                        // The total shown is one kilobyte more than the file size, rounded up, and
-                        // the packet count is one more than the number actually sent: 3000 bytes
-                        // gives "0/4K".
-                        objs = new object[2] { "0/" + Math.Ceiling((fs.Length / 1024.0) + 1) + "K", intCrcPackCount + 1 };
+                        // The total shown is the file size in kilobytes, rounded up, and the count
+                        // is the number of packets: 3000 bytes gives "0/3K".
+                        objs = new object[2] { "0/" + Math.Ceiling(fs.Length / 1024.0) + "K", intCrcPackCount };
                         this.DownloadAction(DownloadStatus.Start, objs);
 
 
@@ -278,9 +277,9 @@ namespace Administration.helper
                             {
                                 fileDownloadLength += intPackageDataLength;
 
-                                // Progress passes the kilobytes sent so far and a counter that
-                                // starts at 0 for the first acknowledged packet.
-                                objs = new object[2] { Math.Ceiling(fileDownloadLength / 1024.0) + "/" + Math.Ceiling((fs.Length / 1024.0) + 1.0) + "K", sendTime++ };
+                                // Progress passes the kilobytes sent so far and the number of
+                                // packets acknowledged so far.
+                                objs = new object[2] { Math.Ceiling(fileDownloadLength / 1024.0) + "/" + Math.Ceiling(fs.Length / 1024.0) + "K", ++sendTime };
                                 this.DownloadAction(DownloadStatus.Progress, objs);
                             }
 
@@ -858,9 +857,9 @@ namespace Administration.helper
                 using (FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
-                    // As in the Bluetooth path, the total is one kilobyte too high and the packet
-                    // count one too high.
-                    objs = new object[2] { "0/" + Math.Ceiling((fs.Length / 1024.0) + 1) + "K", intSendPackageCount + 1 };
+                    // As in the Bluetooth path, the total is the file size in kilobytes and the
+                    // count is the number of packets.
+                    objs = new object[2] { "0/" + Math.Ceiling(fs.Length / 1024.0) + "K", intSendPackageCount };
                     this.DownloadAction(DownloadStatus.Start, objs);
                     int fileByteremining = (int)fs.Length;
                     int packagecontentlenth;
@@ -1012,8 +1011,8 @@ namespace Administration.helper
                         {
                             fileDownloadLength_Send += packagecontentlenth;
 
-                            // The progress counter starts at 0 for the first acknowledged packet.
-                            objs = new object[2] { Math.Ceiling(fileDownloadLength_Send / 1024.0) + "/" + Math.Ceiling(fs.Length / 1024.0) + "K", fileTransferPackage++ };
+                            // The progress counter is the number of packets acknowledged so far.
+                            objs = new object[2] { Math.Ceiling(fileDownloadLength_Send / 1024.0) + "/" + Math.Ceiling(fs.Length / 1024.0) + "K", ++fileTransferPackage };
                             this.DownloadAction(DownloadStatus.Progress, objs);
                         }
 

@@ -19,8 +19,8 @@ namespace Administration.helper
         public extern static int GetDriverVersion(string strPrinterName, StringBuilder version, int len);
 
         /// <summary>
-        /// Returns the text before the first brace of the matching entry's UninstallString, or an
-        /// empty string when none matches.
+        /// Returns the product code between the braces of the matching entry's UninstallString, or
+        /// an empty string when none matches.
         /// </summary>
         public static string GetProductCode(string displayName)
         {
@@ -46,7 +46,7 @@ namespace Administration.helper
                     {
                         string uninstall = ideakey.GetValue("UninstallString").ToString();
                         string[] CutStr = uninstall.Split(new char[2] { '{', '}' });
-                        productCode = CutStr[0];
+                        productCode = CutStr[1];
                         return productCode;
                     }
                 }
