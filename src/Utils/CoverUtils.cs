@@ -1,26 +1,11 @@
 using Administration.helper;
+using ICSharpCode.SharpZipLib.Checksum;
+using System;
 
 namespace Utils
 {
     public class CoverUtils
     {
-        private static readonly uint[] crcTable = CreateCrcTable();
-
-        private static uint[] CreateCrcTable()
-        {
-            uint[] table = new uint[256];
-            for (uint n = 0; n < 256; n++)
-            {
-                uint c = n;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                }
-                table[n] = c;
-            }
-            return table;
-        }
-
         /// <summary>
         /// Writes the low four bytes of i little-endian at start.
         /// </summary>
@@ -34,12 +19,9 @@ namespace Utils
         /// </summary>
         public static uint GetCrc32(byte[] data, uint offset, uint length)
         {
-            uint crc = 0xFFFFFFFF;
-            for (uint i = offset; i < offset + length; i++)
-            {
-                crc = crcTable[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
-            }
-            return crc ^ 0xFFFFFFFF;
+            Crc32 crc = new Crc32();
+            crc.Update(new ArraySegment<byte>(data, (int)offset, (int)length));
+            return (uint)crc.Value;
         }
     }
 }
