@@ -11,11 +11,19 @@ if [ -n "$need" ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $need
 fi
+# The uninstall test needs CUPS (as root), as start.sh does.
+if ! pgrep -x cupsd >/dev/null; then
+    cupsd
+    trap 'pkill -x cupsd || true' EXIT
+fi
 dotnet build -nologo -v q tests/Administration.Tests/Administration.Tests.csproj
 bash stubs/build.sh
 export MONO_IOMAP=all
 mkdir -p run/eventlog
 export MONO_EVENTLOG_TYPE="local:$PWD/run/eventlog"
+# The native uninstall stand-in and cmd.exe, as start.sh finds them.
+export LD_LIBRARY_PATH="$PWD/stubs/out/native${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
+export PATH="$PWD/stubs/out/bin:$PATH"
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 set +e
 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \

@@ -144,7 +144,13 @@ namespace Administration.Controls
             catch (Exception ex)
             {
                 helper.LogHelper.eventErrorLogUpdata("Gui安装异常", ex.ToString());
-                TxtState.Text = helper.language.InstallationFailure;
+                // Set on the UI thread, and the reinstall button is shown again, as on a failed
+                // install.
+                this.Invoke(new Action(() =>
+                {
+                    TxtState.Text = helper.language.InstallationFailure;
+                    this.BtnRenew.Visible = true;
+                }));
             }
 
 
@@ -177,7 +183,7 @@ namespace Administration.Controls
                         bool isConfirmOvertime = helper.Public.Tipsshow(helper.language.UninstallingWill);
                         if (!isConfirmOvertime)
                         {
-                            this.BtnUnload.Enabled = true;
+                            this.Invoke(new Action(() => this.BtnUnload.Enabled = true));
                             return;
                         }
                     }
@@ -213,11 +219,11 @@ namespace Administration.Controls
             catch (Exception ex)
             {
                 helper.LogHelper.eventErrorLogUpdata("卸载失败", ex.ToString());
-                TxtState.Text = helper.language.UninstallFailed;
+                this.Invoke(new Action(() => TxtState.Text = helper.language.UninstallFailed));
 
             }
 
-            this.BtnUnload.Enabled = true;
+            this.Invoke(new Action(() => this.BtnUnload.Enabled = true));
         }
 
         private void DriverInstallation_WasInstalled_Load(object sender, EventArgs e)

@@ -135,13 +135,13 @@ namespace Administration.Controls
                 if (SilentUrl != null && SilentUrl != "" && SilentUrl.Substring(SilentUrl.Length - 3, 3) == "zip")
                 {
                     // A non-empty COM selects the Bluetooth path. That path can rewrite the model
-                    // through ref, and the rewritten value is pushed back through Model so the
-                    // label updates too.
+                    // through ref, and the rewritten value is pushed back through Model, on the UI
+                    // thread, so the label updates too.
                     if (COM != "" && COM != null)
                     {
                         var temp = Model;
                         result = helper.HttpDown.HttpDownloadBluetooth(SilentUrl, COM, ref temp);
-                        Model = temp;
+                        this.Invoke(new Action(() => Model = temp));
                     }
                     else
                     {
@@ -184,9 +184,13 @@ namespace Administration.Controls
             catch (Exception ex)
             {
                 LogHelper.eventErrorLogUpdata("PrinterManagement_DownloadV2init_Btn_DownloadAndInstall", ex.ToString());
-                // This runs on the worker thread, so setting the label here touches the control
-                // off the UI thread, unlike the success path.
-                TxtState.Text = language.InstallationFailure;
+                // As on the success path, the label and button are set on the UI thread, and the
+                // button comes back so the install can be tried again.
+                this.Invoke(new Action(() =>
+                {
+                    TxtState.Text = language.InstallationFailure;
+                    BtnInstall.Visible = true;
+                }));
             }
         }
 
@@ -263,9 +267,8 @@ namespace Administration.Controls
             }
 
             args.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
-            // The font and brush are created on every page and never disposed.
-            Font font = new Font("宋体", 13, FontStyle.Bold);
-            args.Graphics.DrawString(str, font, new SolidBrush(Color.Black), new Point(10, 10)); ;
+            using (Font font = new Font("宋体", 13, FontStyle.Bold))
+                args.Graphics.DrawString(str, font, Brushes.Black, new Point(10, 10));
         }
     }
 }
