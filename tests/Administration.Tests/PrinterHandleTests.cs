@@ -15,13 +15,15 @@ namespace Administration.Tests
     {
         /// <summary>
         /// A printer on loopback: answers IDX_DOWNLOAD_COUNT with 1024, records each packet's kind,
-        /// data and whether its CRC-32 and offset hold, and acknowledges it with byte 7 set to Ack.
+        /// data and whether its CRC-32 and offset hold, and acknowledges it with byte 7 set to Ack;
+        /// with Split the acknowledgement comes as 3 bytes and, 100 ms later, the other 5.
         /// </summary>
         private class PrinterPeer : IDisposable
         {
             private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             public readonly List<Tuple<string, byte[], bool>> Packets = new List<Tuple<string, byte[], bool>>();
             public byte Ack;
+            public bool Split;
             public readonly int Port;
 
             public PrinterPeer()
@@ -73,7 +75,11 @@ namespace Administration.Tests
                     bool good = Utils.CoverUtils.GetCrc32(data, 0, (uint)data.Length) == BitConverter.ToUInt32(header, 8)
                         && BitConverter.ToInt32(header, 0) == Packets.Sum(p => p.Item2.Length);
                     Packets.Add(Tuple.Create(kind, data, good));
-                    stream.Write(new byte[] { 0x1B, 0x1C, 0x26, 0, 0, 0, 0, Ack }, 0, 8);
+                    byte[] ack = new byte[] { 0x1B, 0x1C, 0x26, 0, 0, 0, 0, Ack };
+                    int part = Split ? 3 : 8;
+                    stream.Write(ack, 0, part);
+                    Thread.Sleep(Split ? 100 : 0);
+                    stream.Write(ack, part, 8 - part);
                 }
             }
 
@@ -143,7 +149,7 @@ namespace Administration.Tests
         [Fact]
         public void BluetoothFirmwareIsSentInPacketsOf2016Bytes()
         {
-            PrinterPeer peer = new PrinterPeer();
+            PrinterPeer peer = new PrinterPeer { Split = true };
             string file = File(2500);
 
             List<object[]> reports = new List<object[]>();
@@ -160,7 +166,7 @@ namespace Administration.Tests
         [Fact]
         public void FontIsSentAsFontDownloadPackets()
         {
-            PrinterPeer peer = new PrinterPeer();
+            PrinterPeer peer = new PrinterPeer { Split = true };
             string file = File(1500);
 
             List<object[]> reports = new List<object[]>();
@@ -171,6 +177,10 @@ namespace Administration.Tests
             Assert.Equal(2, reports.Last()[1]);
             Assert.All(peer.Packets, p => Assert.True(p.Item3 && p.Item1 == "font_download"));
             Assert.Equal(System.IO.File.ReadAllBytes(file), peer.Packets.SelectMany(p => p.Item2).ToArray());
+
+            // A download closes the port; when the next one cannot open it again, that is reported.
+            PrinterPeer gone = new PrinterPeer();
+            Assert.Equal("Start Success Exception", Run(gone, h => { h.DownloadFont(File(0)); gone.Dispose(); h.DownloadFont(file); }));
         }
     }
 }

@@ -233,7 +233,10 @@ namespace Administration.helper
                                         try
                                         {
                                             readLen = 0;
-                                            byFileData = printer.ReadData(8, out readLen);
+                                            // Partial reads are appended at revLen, so a reply that
+                                            // arrives in pieces is put back together in order.
+                                            byte[] part = printer.ReadData(waitLen, out readLen);
+                                            Array.Copy(part, 0, byFileData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                         }
@@ -526,8 +529,8 @@ namespace Administration.helper
                         {
 
                             // A packet that is not acknowledged ends the download here without
-                            // Success.
-                            this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
+                            // Success; when StopFlag ended the wait, that is reported as Cancel.
+                            this.DownloadAction(StopFlag ? DownloadStatus.Cancel : DownloadStatus.SlaveResponseFailed, null);
                             return;
                         }
                         else
@@ -751,7 +754,7 @@ namespace Administration.helper
                         if (!isopen)
                         {
 
-                            this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
+                            this.DownloadAction(StopFlag ? DownloadStatus.Cancel : DownloadStatus.SlaveResponseFailed, null);
                             return;
                         }
                         else
@@ -794,52 +797,53 @@ namespace Administration.helper
             uint dowloadCount = 1024;
             long fileDownloadLength_Send = 0;
             bool isopen = false;
-            if (!printer.IsOpen)
-            {
-                printer.OpenPort();
-            }
-
-            // The port is restarted with no mode command first; the font header itself names the
-            // operation.
-            printer.ClosePort();
-            for (int intRetryTime = 0; intRetryTime < 10; intRetryTime++)
-            {
-                System.Threading.Thread.Sleep(1000);
-                try
-                {
-                    printer.OpenPort();
-                    isopen = true;
-                    break;
-
-                }
-                catch
-                {
-
-                }
-            }
-            if (!isopen)
-            {
-                DownloadAction(DownloadStatus.RestartPrinterFailed, null);
-                return;
-            }
-            this.ClearBuffer();
-
-            if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out dowloadCount))
-            {
-                dowloadCount = 1024;
-            }
-
-            // The file is opened once only to count packets and bytes; the second open below does
-            // the actual sending.
-            using (FileStream fs = new System.IO.FileStream(fileName, FileMode.Open, FileAccess.Read))
-            {
-                intSendPackageCount += Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
-                fileDownloadLength += fs.Length;
-                fs.Close();
-            }
-
+            // Opening, restarting and the parameter read are inside the try, so their failures
+            // are reported as Exception and the port is closed by the finally.
             try
             {
+                if (!printer.IsOpen)
+                {
+                    printer.OpenPort();
+                }
+
+                // The port is restarted with no mode command first; the font header itself names
+                // the operation.
+                printer.ClosePort();
+                for (int intRetryTime = 0; intRetryTime < 10; intRetryTime++)
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    try
+                    {
+                        printer.OpenPort();
+                        isopen = true;
+                        break;
+
+                    }
+                    catch
+                    {
+
+                    }
+                }
+                if (!isopen)
+                {
+                    DownloadAction(DownloadStatus.RestartPrinterFailed, null);
+                    return;
+                }
+                this.ClearBuffer();
+
+                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out dowloadCount))
+                {
+                    dowloadCount = 1024;
+                }
+
+                // The file is opened once only to count packets and bytes; the second open below
+                // does the actual sending.
+                using (FileStream fs = new System.IO.FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    intSendPackageCount += Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
+                    fileDownloadLength += fs.Length;
+                    fs.Close();
+                }
 
                 long fileUploadIndex = 0;
                 byte[] byFileData = null;
@@ -944,7 +948,10 @@ namespace Administration.helper
                                         try
                                         {
                                             readLen = 0;
-                                            byFileData = printer.ReadData(8, out readLen);
+                                            // As in the Bluetooth path, partial reads are appended
+                                            // at revLen.
+                                            byte[] part = printer.ReadData(waitLen, out readLen);
+                                            Array.Copy(part, 0, byFileData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                             if (waitLen == 0)
@@ -970,7 +977,8 @@ namespace Administration.helper
                                         try
                                         {
                                             readLen = 0;
-                                            byFileData = printer.ReadData(8, out readLen);
+                                            byte[] part = printer.ReadData(waitLen, out readLen);
+                                            Array.Copy(part, 0, byFileData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                         }
