@@ -12,7 +12,7 @@ public static class Installer
 {
     public static int Main(string[] args)
     {
-        // Mono reads "\ " as an escape, so "-i PATH\ -s" can come as "-i", "PATH-s".
+        // PATH, the package folder, is not read: the model comes from the resource.
         string line = string.Join(" ", args);
         if (!line.StartsWith("-i ") || !line.EndsWith("-s"))
         {

@@ -15,9 +15,17 @@ namespace Administration.Tests
     {
         static AppBaseTest()
         {
+            SetBaseDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        /// <summary>
+        /// Makes folder, with a trailing separator, the domain's base directory.
+        /// </summary>
+        protected static void SetBaseDirectory(string folder)
+        {
             PropertyInfo property = typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance);
             AppDomainSetup setup = (AppDomainSetup)property.GetValue(AppDomain.CurrentDomain);
-            setup.ApplicationBase = setup.ApplicationBase.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            setup.ApplicationBase = folder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Administration.Tests
         /// <summary>
         /// Serves the given files; any other name gets 404.
         /// </summary>
-        private static string Serve(int requests, params Tuple<string, byte[]>[] files)
+        internal static string Serve(int requests, params Tuple<string, byte[]>[] files)
         {
             return Serve(requests, context =>
             {
@@ -57,16 +57,16 @@ namespace Administration.Tests
         }
 
         /// <summary>
-        /// A password zip holding the installer setup.exe.
+        /// A password zip holding the installer, as setup.exe or under the given name.
         /// </summary>
-        private static byte[] InstallerPackage(int exitCode)
+        internal static byte[] InstallerPackage(int exitCode, string name = "setup.exe")
         {
             using (MemoryStream memory = new MemoryStream())
             {
                 using (ZipOutputStream zip = new ZipOutputStream(memory))
                 {
                     zip.Password = "mysofware";
-                    zip.PutNextEntry(new ZipEntry("setup.exe"));
+                    zip.PutNextEntry(new ZipEntry(name));
                     byte[] bytes = Installer(exitCode);
                     zip.Write(bytes, 0, bytes.Length);
                 }
@@ -75,7 +75,8 @@ namespace Administration.Tests
         }
 
         /// <summary>
-        /// An exe that records its arguments beside itself and exits with exitCode.
+        /// An exe that records its arguments, joined by "|", beside itself, prints "100%" as
+        /// Bpmain.exe does when done, and exits with exitCode.
         /// </summary>
         private static byte[] Installer(int exitCode)
         {
@@ -83,7 +84,7 @@ namespace Administration.Tests
             CompilerParameters parameters = new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe };
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters,
                 "class Setup { static int Main(string[] a) { System.IO.File.WriteAllText(" +
-                "System.AppDomain.CurrentDomain.BaseDirectory + \"/args.txt\", string.Join(\" \", a)); return " + exitCode + "; } }");
+                "System.AppDomain.CurrentDomain.BaseDirectory + \"/args.txt\", string.Join(\"|\", a)); System.Console.Write(\"100%\"); return " + exitCode + "; } }");
             Assert.Empty(results.Errors);
             return File.ReadAllBytes(exe);
         }
@@ -91,20 +92,36 @@ namespace Administration.Tests
         [Fact]
         public void HttpDownloadExtractsThePackageAndTheInstallersExitCodeDecides()
         {
-            string down = AppDomain.CurrentDomain.BaseDirectory + "down/";
-            byte[] update = Installer(0);
-            string url = Serve(4, Tuple.Create("ok.zip", InstallerPackage(0)), Tuple.Create("bad.zip", InstallerPackage(3)),
-                Tuple.Create("update.exe", update));
+            // The program may be installed in a folder whose path has a space.
+            string programFolder = AppDomain.CurrentDomain.BaseDirectory;
+            SetBaseDirectory(Path.Combine(Path.GetTempPath(), "app folder"));
+            try
+            {
+                string down = AppDomain.CurrentDomain.BaseDirectory + "down/";
+                byte[] update = Installer(0);
+                string url = Serve(5, Tuple.Create("ok.zip", InstallerPackage(0)), Tuple.Create("bad.zip", InstallerPackage(3)),
+                    Tuple.Create("update.exe", update), Tuple.Create("bt.zip", InstallerPackage(0, "Bpmain.exe")));
 
-            Assert.True(HttpDown.HttpDownload(url + "ok.zip"));
-            Assert.True(File.Exists(down + "setup.exe"));
-            Assert.StartsWith("-i " + AppDomain.CurrentDomain.BaseDirectory + "down", File.ReadAllText(down + "args.txt"));
+                Assert.True(HttpDown.HttpDownload(url + "ok.zip"));
+                Assert.True(File.Exists(down + "setup.exe"));
+                Assert.Equal("-i|" + AppDomain.CurrentDomain.BaseDirectory + "down\\|-s", File.ReadAllText(down + "args.txt"));
 
-            Assert.False(HttpDown.HttpDownload(url + "bad.zip"));
-            Assert.False(HttpDown.HttpDownload(url + "missing.zip"));
+                Assert.False(HttpDown.HttpDownload(url + "bad.zip"));
+                Assert.False(HttpDown.HttpDownload(url + "missing.zip"));
 
-            Assert.True(HttpDown.HttpDownloadUpdate(url + "update.exe"));
-            Assert.Equal(update, File.ReadAllBytes(down + "update.exe"));
+                // Bluetooth: cmd.exe runs Bpmain.exe from the package's own folder down\0\.
+                string model = "BT-1";
+                Assert.True(HttpDown.HttpDownloadBluetooth(url + "bt.zip", "COM5", ref model));
+                Assert.Equal("BT-1.BTXML", model);
+                Assert.StartsWith("-D|-PN|BT-1|oppn|BT-1|-PP|COM5|", File.ReadAllText(down + "0/args.txt"));
+
+                Assert.True(HttpDown.HttpDownloadUpdate(url + "update.exe"));
+                Assert.Equal(update, File.ReadAllBytes(down + "update.exe"));
+            }
+            finally
+            {
+                SetBaseDirectory(programFolder);
+            }
         }
     }
 }

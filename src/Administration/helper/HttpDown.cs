@@ -61,7 +61,9 @@ namespace Administration.helper
                     Public.Tipsshow(language.ErrorMsg1);
                     return false;
                 }
-                ProcessStartInfo info = new ProcessStartInfo(files[0],"-i " + tempPath + " -s")
+                // The folder is quoted, as it may hold spaces; its trailing backslash is doubled so
+                // that it does not escape the closing quote.
+                ProcessStartInfo info = new ProcessStartInfo(files[0], "-i \"" + tempPath + "\\\" -s")
                 {
                     //隐藏cmd窗体
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden
@@ -191,6 +193,7 @@ namespace Administration.helper
                     p.WaitForExit();
                     //关闭
                     p.StandardOutput.Close();
+                    p.Dispose();
                 }
                 else
                 {
@@ -317,7 +320,7 @@ namespace Administration.helper
                 stream.Close();
 
                 string[] files = Directory.GetFiles(tempPath, "*.exe");
-                ProcessStartInfo info = new ProcessStartInfo(files[0], "-i " + exepagh + " -s")
+                ProcessStartInfo info = new ProcessStartInfo(files[0], "-i \"" + exepagh + "\" -s")
                 {
                     //隐藏cmd窗体
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden
@@ -372,7 +375,7 @@ namespace Administration.helper
                     Public.Tipsshow(language.ErrorMsg1);
                     return false;
                 }
-                ProcessStartInfo info = new ProcessStartInfo(files[0], "-i " + exepagh + " -s")
+                ProcessStartInfo info = new ProcessStartInfo(files[0], "-i \"" + exepagh + "\" -s")
                 {
                     //隐藏cmd窗体
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden
