@@ -14,7 +14,7 @@ namespace Administration.helper
         /// Anchored pattern for an 11-character number starting with 1; IsPhoneNumber checks the
         /// length before matching.
         /// </summary>
-        static string path = "^1[0|1|2|3|4|5|6|7|8|9][0-9]{9}$";
+        static string path = "^1[0-9][0-9]{9}$";
 
         /// <summary>
         ///     解压加密zip包
@@ -46,10 +46,11 @@ namespace Administration.helper
         private static bool UPZipFileByPassword(string TargetFile, string fileDir, string password)
         {
             bool Success = true;
+            ICSharpCode.SharpZipLib.Zip.ZipInputStream s = null;
             try
             {
                 //读取压缩文件(zip文件)，准备解压缩  
-                ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(File.OpenRead(
+                s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(File.OpenRead(
                     TargetFile.Trim()));
                 ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
                 string path = fileDir;
@@ -79,9 +80,9 @@ namespace Administration.helper
                     //创建目录
                     if (dir != " ")
                     {
+                        path = fileDir + "\\" + dir; //压缩包里的目录结构  
                         if (!Directory.Exists(fileDir + "\\" + dir)) //如果下载位置没有此文件夹
                         {
-                            path = fileDir + "\\" + dir; //压缩包里的目录结构  
                             //在指定的路径创建文件夹  
                             Directory.CreateDirectory(path);
                         }
@@ -147,6 +148,9 @@ namespace Administration.helper
             }
             finally
             {
+                // Closed here too, so a wrong password or a bad entry does not leave the file open.
+                if (s != null)
+                    s.Close();
                 GC.Collect();
                 GC.Collect(1);
             }

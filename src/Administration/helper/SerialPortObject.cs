@@ -159,7 +159,8 @@ namespace Administration.helper
                 bool flag = true;
                 int i;
                 // Waits up to 1000 × 5 ms, about five seconds, for CTS before each packet. If CTS
-                // never comes the method returns quietly and the rest stays unsent.
+                // never comes a TimeoutException is thrown, so WriteData reopens the port and tries
+                // once more, and a second failure reaches the caller.
                 for (i = 0; i < 1000; i++)
                 {
                     if (this.spt.CtsHolding)
@@ -171,7 +172,7 @@ namespace Administration.helper
                 }
                 if (flag)
                 {
-                    return;
+                    throw new TimeoutException("The printer did not raise CTS.");
                 }
                 int num2;
                 // Sends at most 128 bytes per packet: 300 bytes go as 128, 128, 44.
