@@ -76,9 +76,8 @@ public static class SimpleLog
                {
                    // true appends to the file. The writer is opened and closed on every call.
                    StreamWriter sw = new StreamWriter(dirYMD, true, Encoding.Default);
-                   // hh is a 12-hour hour with no AM/PM marker. The tag follows the time with no
-                   // space.
-                   sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + Marque + "：" + content);
+                   // HH is the 24-hour hour. The tag follows the time with no space.
+                   sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + Marque + "：" + content);
                     sw.Close();
                }
             }

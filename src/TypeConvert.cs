@@ -96,11 +96,11 @@ public class TypeConvert
         decimal l_Price = 0;
         if (str != null && str != string.Empty)
         {
-            // Only digits and dots survive, so "¥1,299.50" becomes 1299.50. More than one dot, or
-            // dots alone, makes Decimal.Parse throw to the caller.
+            // Only digits and dots survive, so "¥1,299.50" becomes 1299.50. Text with no digit
+            // gives 0; more than one dot makes Decimal.Parse throw to the caller.
             str = Regex.Replace(str, "[^0-9.]", "");
             //必须为数字
-            if (Regex.IsMatch(str, @"^[0-9.]*$"))
+            if (Regex.IsMatch(str, @"[0-9]"))
             {
                 l_Price = Decimal.Parse(str);
             }
@@ -120,10 +120,10 @@ public class TypeConvert
         if (str != null && str != string.Empty)
         {
             // Every non-digit is removed, so "-12" gives 12 and "a1b2" gives 12. With no digits
-            // the string is empty and int.Parse throws. Eleven or more digits overflow int.
+            // the string is empty and 0 is returned. Eleven or more digits overflow int.
             str = Regex.Replace(str, @"[\D]", "");
             //必须为数字
-            if (Regex.IsMatch(str, @"^[0-9]*$"))
+            if (Regex.IsMatch(str, @"^[0-9]+$"))
             {
                 value = int.Parse(str);
             }

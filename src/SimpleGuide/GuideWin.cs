@@ -186,7 +186,7 @@ namespace SimpleGuide
         /// </summary>
         private void nextEvent()
         {
-            // On the last step index passes the end, and list[index] below is out of range.
+            // FormTips hides Next on the last step, so index stays inside the list.
             index++;
             if (list[index - 1] != null)
             {

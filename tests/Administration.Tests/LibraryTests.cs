@@ -101,6 +101,8 @@ namespace Administration.Tests
             Assert.Equal(new Point(0, 0), TypeConvert.ToPoint("none"));
             Assert.Equal(1299.50m, TypeConvert.GetNumber("¥1,299.50"));
             Assert.Equal(12, TypeConvert.GetNumberInt("a1b2"));
+            Assert.Equal(0m, TypeConvert.GetNumber("free"));
+            Assert.Equal(0, TypeConvert.GetNumberInt("none"));
             Assert.Equal("Name", TypeConvert.GetPropertyName<LibraryTests>(x => x.Name));
         }
 

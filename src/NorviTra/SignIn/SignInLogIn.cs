@@ -252,9 +252,12 @@ namespace NorviTra.SignIn
             {
                 parameters.Add(item.Name, item.GetValue(sIS).ToString());
             }
-            WebClient client = new WebClient();
-            client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
-            var result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
+            byte[] result;
+            using (WebClient client = new WebClient())
+            {
+                client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
+                result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
+            }
             string datetime = Encoding.UTF8.GetString(result);
             var RReturn = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(datetime);
             if (RReturn.Success.ToLower() == "true")

@@ -44,10 +44,9 @@ namespace NorviTra.SignIn
         public static string token = "";
         public static bool IShttp = false;
         /// <summary>
-        /// Pattern for 11-digit mobile numbers by leading prefix; inside [] the | is a literal
-        /// character, so 14[5|7] also accepts "14|".
+        /// Pattern for 11-digit mobile numbers by leading prefix.
         /// </summary>
-        static string path = @"^(13[0-9]|14[5|7]|15[0-9]|16[5]|17[13678]|18[0-9]|19[89])\d{8}$";
+        static string path = @"^(13[0-9]|14[57]|15[0-9]|16[5]|17[13678]|18[0-9]|19[89])\d{8}$";
         /// <summary>
         /// 手机号码匹配
         /// </summary>
@@ -84,9 +83,9 @@ namespace NorviTra.SignIn
         public static bool IsEmail(string str)
         {
             bool result = true;
-            // The pattern is not anchored, so any string containing a match anywhere passes; the
-            // unescaped . before the last group matches any character.
-            string Efmt = @"([\w|\.^\-]+)@([\w|\.^-]+).([\w^\-|\.]+)";
+            // The pattern is anchored, so the whole string must be the address, and the domain
+            // needs a dot before its last part.
+            string Efmt = @"^([\w|\.^\-]+)@([\w|\.^-]+)\.([\w^\-|\.]+)$";
             Match m = Regex.Match(str, Efmt);
             if (m.Success)
             {
