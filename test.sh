@@ -14,7 +14,8 @@ fi
 # The uninstall test needs CUPS (as root), as start.sh does.
 if ! pgrep -x cupsd >/dev/null; then
     cupsd
-    trap 'pkill -x cupsd || true' EXIT
+    # Waits until it is gone, so that a run right after this one starts its own.
+    trap 'pkill -x cupsd; while pgrep -x cupsd >/dev/null; do sleep 0.1; done' EXIT
 fi
 dotnet build -nologo -v q tests/Administration.Tests/Administration.Tests.csproj
 bash stubs/build.sh
