@@ -58,11 +58,11 @@ namespace Administration.helper
         /// </summary>
         public static PrinterObject CreatePrinterObject(string strPortSetting)
         {
-            string[] array = strPortSetting.Split(new char[] { ',' });
-            string a = array[0].Trim().ToUpper();
-            if (a != "COM")
+            string[] fields = strPortSetting.Split(new char[] { ',' });
+            string portType = fields[0].Trim().ToUpper();
+            if (portType != "COM")
             {
-                if (a == "USB")
+                if (portType == "USB")
                 {
                     return new UsbObject();
                 }

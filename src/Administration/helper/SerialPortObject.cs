@@ -16,14 +16,14 @@ namespace Administration.helper
         public SerialPortObject(string strPortSetting)
         {
             this.spt = new SerialPort();
-            string[] array = strPortSetting.Split(new char[] { ',' });
-            if (array.Length >= 6)
+            string[] fields = strPortSetting.Split(new char[] { ',' });
+            if (fields.Length >= 6)
             {
-                this.spt.PortName = array[1].Trim();
-                this.spt.BaudRate = int.Parse(array[2].Trim());
-                this.spt.Parity = (Parity)Enum.Parse(typeof(Parity), array[3].Trim(), true);
-                this.spt.DataBits = int.Parse(array[4].Trim());
-                this.spt.StopBits = (StopBits)Enum.Parse(typeof(StopBits), array[5].Trim(), true);
+                this.spt.PortName = fields[1].Trim();
+                this.spt.BaudRate = int.Parse(fields[2].Trim());
+                this.spt.Parity = (Parity)Enum.Parse(typeof(Parity), fields[3].Trim(), true);
+                this.spt.DataBits = int.Parse(fields[4].Trim());
+                this.spt.StopBits = (StopBits)Enum.Parse(typeof(StopBits), fields[5].Trim(), true);
                 // Reads and writes give up after one second.
                 this.spt.ReadTimeout = 1000;
                 this.spt.WriteTimeout = 1000;
@@ -63,12 +63,12 @@ namespace Administration.helper
         public override byte[] ReadData()
         {
             List<byte> list = new List<byte>();
-            int num = 1024;
+            int dwSize = 1024;
             while (true)
             {
-                byte[] array = this.ReadData(num);
-                list.AddRange(array);
-                if (array.Length < num)
+                byte[] sBuffer = this.ReadData(dwSize);
+                list.AddRange(sBuffer);
+                if (sBuffer.Length < dwSize)
                 {
                     break;
                 }
@@ -80,47 +80,47 @@ namespace Administration.helper
         {
             // Polls every 50 ms while bytes keep arriving, and stops once the count stalls or
             // reaches intLength; the result may be shorter or empty.
-            int num = this.spt.BytesToRead;
+            int count = this.spt.BytesToRead;
             while (true)
             {
-                if (num >= intLength)
+                if (count >= intLength)
                 {
-                    num = intLength;
+                    count = intLength;
                     break;
                 }
                 Thread.Sleep(50);
-                if (num == this.spt.BytesToRead)
+                if (count == this.spt.BytesToRead)
                 {
                     break;
                 }
-                num = this.spt.BytesToRead;
+                count = this.spt.BytesToRead;
             }
-            byte[] array = new byte[num];
-            this.spt.Read(array, 0, array.Length);
-            return array;
+            byte[] data = new byte[count];
+            this.spt.Read(data, 0, data.Length);
+            return data;
         }
 
         public override byte[] ReadData(int intLength, out int readCount)
         {
-            int num = this.spt.BytesToRead;
+            int count = this.spt.BytesToRead;
             while (true)
             {
-                if (num >= intLength)
+                if (count >= intLength)
                 {
-                    num = intLength;
+                    count = intLength;
                     break;
                 }
                 Thread.Sleep(50);
-                if (num == this.spt.BytesToRead)
+                if (count == this.spt.BytesToRead)
                 {
                     break;
                 }
-                num = this.spt.BytesToRead;
+                count = this.spt.BytesToRead;
             }
-            byte[] array = new byte[num];
-            this.spt.Read(array, 0, array.Length);
-            readCount = num;
-            return array;
+            byte[] data = new byte[count];
+            this.spt.Read(data, 0, data.Length);
+            readCount = count;
+            return data;
         }
 
         public override void WriteData(byte[] byteData)
@@ -153,10 +153,10 @@ namespace Administration.helper
 
         private void WriteDataByPacket(byte[] byteData, int intOffset, int intLength)
         {
-            int num = intOffset;
-            while (num < intOffset + intLength)
+            int position = intOffset;
+            while (position < intOffset + intLength)
             {
-                bool flag = true;
+                bool ctsTimedOut = true;
                 int i;
                 // Waits up to 1000 × 5 ms, about five seconds, for CTS before each packet. If CTS
                 // never comes a TimeoutException is thrown, so WriteData reopens the port and tries
@@ -165,27 +165,27 @@ namespace Administration.helper
                 {
                     if (this.spt.CtsHolding)
                     {
-                        flag = false;
+                        ctsTimedOut = false;
                         break;
                     }
                     Thread.Sleep(5);
                 }
-                if (flag)
+                if (ctsTimedOut)
                 {
                     throw new TimeoutException("The printer did not raise CTS.");
                 }
-                int num2;
+                int packetLength;
                 // Sends at most 128 bytes per packet: 300 bytes go as 128, 128, 44.
-                if (num + 128 < intOffset + intLength)
+                if (position + 128 < intOffset + intLength)
                 {
-                    num2 = 128;
+                    packetLength = 128;
                 }
                 else
                 {
-                    num2 = intOffset + intLength - num;
+                    packetLength = intOffset + intLength - position;
                 }
-                this.spt.Write(byteData, num, num2);
-                num += num2;
+                this.spt.Write(byteData, position, packetLength);
+                position += packetLength;
             }
         }
 
