@@ -24,27 +24,23 @@ namespace Administration.helper
         /// </summary>
         public static string GetProductCode(string displayName)
         {
-            string productCodes = "";
-
             string productCode = string.Empty;
-            string positeName = "DALNOFEN HP-5870III";
             string uninstallPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";  
 
             RegistryKey localmachine = Registry.LocalMachine;
             // Opened writable, which needs administrator rights; only values are read afterwards.
             RegistryKey key = localmachine.OpenSubKey(uninstallPath, true);
-            foreach (string pay in key.GetSubKeyNames())
+            foreach (string subKeyName in key.GetSubKeyNames())
             {
-                RegistryKey ideakey = key.OpenSubKey(pay);
+                RegistryKey subKey = key.OpenSubKey(subKeyName);
                 // Entries without a DisplayName or UninstallString throw here and are skipped.
                 try
                 {
-                    string qw = ideakey.GetValue("DisplayName").ToString();
-                    productCodes += qw;
+                    string name = subKey.GetValue("DisplayName").ToString();
                     // Substring match, so the first entry containing displayName wins.
-                    if (qw.Contains(displayName))
+                    if (name.Contains(displayName))
                     {
-                        string uninstall = ideakey.GetValue("UninstallString").ToString();
+                        string uninstall = subKey.GetValue("UninstallString").ToString();
                         string[] CutStr = uninstall.Split(new char[2] { '{', '}' });
                         productCode = CutStr[1];
                         return productCode;
