@@ -40,12 +40,12 @@ namespace Administration.helper
 
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
 
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 fs.Close();
                 stream.Close();
@@ -129,11 +129,11 @@ namespace Administration.helper
                 HttpWebResponse rep = req.GetResponse() as HttpWebResponse;
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 fs.Close();
                 stream.Close();
@@ -241,12 +241,12 @@ namespace Administration.helper
 
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
 
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 fs.Close();
                 stream.Close();
@@ -309,12 +309,12 @@ namespace Administration.helper
 
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
 
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 fs.Close();
                 stream.Close();
@@ -325,7 +325,7 @@ namespace Administration.helper
                     //隐藏cmd窗体
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden
                 };
-                Process pro = Process.Start(info);
+                Process.Start(info);
                 System.Windows.Forms.Application.Exit();
                 return true;
             }
@@ -359,12 +359,12 @@ namespace Administration.helper
 
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
 
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 fs.Close();
                 stream.Close();
@@ -427,12 +427,12 @@ namespace Administration.helper
 
                 Stream stream = rep.GetResponseStream();
                 byte[] bytes = new byte[1024];
-                int osize = stream.Read(bytes, 0, (int)bytes.Length);
+                int osize = stream.Read(bytes, 0, bytes.Length);
 
                 while (osize > 0)
                 {
                     fs.Write(bytes, 0, osize);
-                    osize = stream.Read(bytes, 0, (int)bytes.Length);
+                    osize = stream.Read(bytes, 0, bytes.Length);
                 }
                 if (stream != null)
                     stream.Close();
