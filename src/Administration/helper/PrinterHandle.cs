@@ -102,7 +102,7 @@ namespace Administration.helper
                 int MAXDATASIZE = 2016;
                 long fileDownloadLength = 0;
                 int sendTime = 0;
-                bool isopen = false;
+                bool succeeded = false;
 
 
                 using (FileStream fs = new System.IO.FileStream(fileName, FileMode.Open, FileAccess.Read))
@@ -110,8 +110,7 @@ namespace Administration.helper
                     try
                     {
 
-                        bool presult = printer.IsOpen;
-                        if (!presult)
+                        if (!printer.IsOpen)
                         {
                             printer.OpenPort();
 
@@ -125,7 +124,7 @@ namespace Administration.helper
                             try
                             {
                                 printer.OpenPort();
-                                isopen = true;
+                                succeeded = true;
                                 break;
 
                             }
@@ -135,13 +134,12 @@ namespace Administration.helper
                             }
                         }
 
-                        if (!isopen)
+                        if (!succeeded)
                         {
                             DownloadAction(DownloadStatus.RestartPrinterFailed, null);
                             return;
                         }
-                        long fileUploadIndex = 0;
-                        byte[] byFileData = null;
+                        byte[] replyData = null;
                         int intPackageDataLength = 0;
                         // Packet count is the file length divided by the packet size, rounded up:
                         // 5000 bytes / 2016 = 2.48, so 3 packets of 2016, 2016 and 968 bytes.
@@ -159,11 +157,10 @@ namespace Administration.helper
                         this.DownloadAction(DownloadStatus.Start, objs);
 
 
-                        int submandatelength = 19; //附加的个子命令之外的其他数据的总长度
+                        int headerLength = 19; //附加的个子命令之外的其他数据的总长度
                         byte[] packetdata = null;
-                        byFileData = new byte[8];
-                        isopen = false;
-                        fileUploadIndex = 0;
+                        replyData = new byte[8];
+                        succeeded = false;
 
                         for (int intSendPackage = 0; intSendPackage < intCrcPackCount; intSendPackage++)
                         {
@@ -179,7 +176,7 @@ namespace Administration.helper
                                 intPackageDataLength = filelengh;
                             }
                             //分包工程数组
-                            packetdata = new byte[submandatelength + intPackageDataLength];
+                            packetdata = new byte[headerLength + intPackageDataLength];
                             packetdata[0] = 27;//ESC
                             packetdata[1] = 29;//GS
                             packetdata[2] = 63;//?
@@ -190,14 +187,14 @@ namespace Administration.helper
 
                             if (intPackageDataLength > 0)
 
-                                fs.Read(packetdata, submandatelength, intPackageDataLength);
+                                fs.Read(packetdata, headerLength, intPackageDataLength);
 
                             //开始构建子命令
                             //起始位置
                             CoverUtils.Int32ToByteArray(intSendPackage * MAXDATASIZE, packetdata, 7);
                             CoverUtils.Int32ToByteArray(intPackageDataLength, packetdata, 11);
-                            uint intCRC32 = CoverUtils.GetCrc32(packetdata, (uint)submandatelength, (uint)intPackageDataLength);
-                            CoverUtils.Int32ToByteArray((long)intCRC32, packetdata, 15);
+                            uint intCRC32 = CoverUtils.GetCrc32(packetdata, (uint)headerLength, (uint)intPackageDataLength);
+                            CoverUtils.Int32ToByteArray(intCRC32, packetdata, 15);
 
 
 
@@ -210,9 +207,9 @@ namespace Administration.helper
                                     #region send
                                     // The 8-byte reply buffer is cleared before each try so a
                                     // reply left from an earlier packet cannot pass the check.
-                                    for (int j = 0; j < byFileData.Length; j++)
+                                    for (int j = 0; j < replyData.Length; j++)
                                     {
-                                        byFileData[j] = 0;
+                                        replyData[j] = 0;
                                     }
 
                                     printer.WriteData(packetdata, 0, packetdata.Length);
@@ -223,7 +220,7 @@ namespace Administration.helper
 
                                     int readLen = 0;//本次读取的字节数
                                     int revLen = 0;//已接收的字节数
-                                    int waitLen = byFileData.Length;//还需接受的长度
+                                    int waitLen = replyData.Length;//还需接受的长度
                                     int count = 0;//读取次数
 
                                     // Reads are retried after 30, 60, 90, 120 and 150 ms, about
@@ -236,7 +233,7 @@ namespace Administration.helper
                                             // Partial reads are appended at revLen, so a reply that
                                             // arrives in pieces is put back together in order.
                                             byte[] part = printer.ReadData(waitLen, out readLen);
-                                            Array.Copy(part, 0, byFileData, revLen, readLen);
+                                            Array.Copy(part, 0, replyData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                         }
@@ -255,22 +252,22 @@ namespace Administration.helper
                                     }
                                     // A packet counts as acknowledged only when bytes 0-2 echo the
                                     // fixed reply header and byte 7 is zero.
-                                    isopen = byFileData[0] == 27 && byFileData[1] == 28 && byFileData[2] == 38 && byFileData[7] == 0x00;
+                                    succeeded = replyData[0] == 27 && replyData[1] == 28 && replyData[2] == 38 && replyData[7] == 0x00;
                                     #endregion
                                 }
                                 catch (Exception err)
                                 {
-                                    isopen = false;
+                                    succeeded = false;
                                     throw (err);
                                 }
 
 
-                            } while (!isopen && intRetryTime++ < 3);
+                            } while (!succeeded && intRetryTime++ < 3);
 
 
                             // After four failed tries SlaveResponseFailed is raised and the download
                             // ends without Success.
-                            if (!isopen)
+                            if (!succeeded)
                             {
 
                                 this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
@@ -314,11 +311,11 @@ namespace Administration.helper
             Object[] objs;
             try
             {
-                byte[] intGetValues;
+                byte[] bytes;
 
-                uint dowloadCount = 1024;
+                uint packetSize = 1024;
                 long fileDownloadLength = 0;
-                bool isopen = false;
+                bool succeeded = false;
                 if (!printer.IsOpen)
                 {
                     printer.OpenPort();
@@ -332,7 +329,7 @@ namespace Administration.helper
                     try
                     {
                         printer.OpenPort();
-                        isopen = true;
+                        succeeded = true;
                         break;
 
                     }
@@ -341,7 +338,7 @@ namespace Administration.helper
 
                     }
                 }
-                if (!isopen)
+                if (!succeeded)
                 {
                     DownloadAction(DownloadStatus.RestartPrinterFailed, null);
                     return;
@@ -350,16 +347,16 @@ namespace Administration.helper
 
                 // The packet size is read from the printer; if it answers with fewer than 4 bytes,
                 // 1024 is used.
-                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out dowloadCount))
+                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out packetSize))
                 {
-                    dowloadCount = 1024;
+                    packetSize = 1024;
                 }
 
-                byte[] sendData = null;
-                byte submandate = 29; //附加的个子命令之外的其他数据的总长度
+                byte[] replyData = null;
+                byte headerLength = 29; //附加的个子命令之外的其他数据的总长度
                 byte[] packetdata = null;
-                sendData = new byte[8];
-                isopen = false;
+                replyData = new byte[8];
+                succeeded = false;
 
                 using (FileStream fs = new System.IO.FileStream(strFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
@@ -367,7 +364,7 @@ namespace Administration.helper
 
                     // A zero-length file gives a packet count of 0 and is reported as FileIsNull;
                     // 5000 bytes with a size of 1024 gives 5 packets, the last one 904 bytes long.
-                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
+                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(packetSize)));
                     if (intCrcPackCount == 0)
                     {
                         this.DownloadAction(DownloadStatus.FileIsNull, null);
@@ -388,9 +385,9 @@ namespace Administration.helper
                             this.DownloadAction(DownloadStatus.Cancel, null);
                             return;
                         }
-                        if (fileByteremining > dowloadCount)
+                        if (fileByteremining > packetSize)
                         {
-                            packagecontentlenth = (int)dowloadCount;
+                            packagecontentlenth = (int)packetSize;
                             fileByteremining -= packagecontentlenth;
                         }
                         else
@@ -400,7 +397,7 @@ namespace Administration.helper
 
                         // Packet layout: a fixed 17-byte header, offset at 17, data length at 21,
                         // CRC32 of the data at 25, data from 29 onward.
-                        packetdata = new byte[submandate + packagecontentlenth];
+                        packetdata = new byte[headerLength + packagecontentlenth];
                         packetdata[0] = 27;
                         packetdata[1] = 28;
                         packetdata[2] = 38;
@@ -420,17 +417,17 @@ namespace Administration.helper
                         packetdata[16] = 10;
 
                         if (packagecontentlenth > 0)
-                            fs.Read(packetdata, submandate, packagecontentlenth);
+                            fs.Read(packetdata, headerLength, packagecontentlenth);
 
-                        // j * dowloadCount is unsigned, so the offset is written as four bytes in
+                        // j * packetSize is unsigned, so the offset is written as four bytes in
                         // machine byte order, the same order as the length and CRC that follow.
-                        intGetValues = BitConverter.GetBytes(j * dowloadCount);
-                        Array.Copy(intGetValues, 0, packetdata, 17, intGetValues.Length);
-                        intGetValues = BitConverter.GetBytes((int)packagecontentlenth);
-                        Array.Copy(intGetValues, 0, packetdata, 21, intGetValues.Length);
-                        uint intCRC32 = CheckCrc.GetCrc32_1(packetdata, 29, (uint)packagecontentlenth);
-                        intGetValues = BitConverter.GetBytes(intCRC32);
-                        Array.Copy(intGetValues, 0, packetdata, 25, intGetValues.Length);
+                        bytes = BitConverter.GetBytes(j * packetSize);
+                        Array.Copy(bytes, 0, packetdata, 17, bytes.Length);
+                        bytes = BitConverter.GetBytes(packagecontentlenth);
+                        Array.Copy(bytes, 0, packetdata, 21, bytes.Length);
+                        uint intCRC32 = CheckCrc.GetCrc32(packetdata, headerLength, (uint)packagecontentlenth);
+                        bytes = BitConverter.GetBytes(intCRC32);
+                        Array.Copy(bytes, 0, packetdata, 25, bytes.Length);
 
                         int intRetryTime = 0;
                         do
@@ -438,14 +435,14 @@ namespace Administration.helper
                             try
                             {
                                 #region send
-                                for (int i = 0; i < sendData.Length; i++)
+                                for (int i = 0; i < replyData.Length; i++)
                                 {
-                                    sendData[i] = 0;
+                                    replyData[i] = 0;
                                 }
                                 printer.WriteData(packetdata, 0, packetdata.Length);
 
                                 int revLen = 0;//已接收的字节数
-                                int waitLen = sendData.Length;//还需接受的长度
+                                int waitLen = replyData.Length;//还需接受的长度
                                 int count = 0;//读取次数
 
                                 // The last packet is polled every 500 ms after a first 500 ms
@@ -460,11 +457,11 @@ namespace Administration.helper
                                         System.Threading.Thread.Sleep(500);
                                         try
                                         {
-                                            intGetValues = printer.ReadData(waitLen);
-                                            revLen = intGetValues.Length;
+                                            bytes = printer.ReadData(waitLen);
+                                            revLen = bytes.Length;
                                             // Partial reads are appended at count, so a reply that
                                             // arrives in pieces is put back together in order.
-                                            Array.Copy(intGetValues, 0, sendData, count, intGetValues.Length);
+                                            Array.Copy(bytes, 0, replyData, count, bytes.Length);
                                             count += revLen;
                                             waitLen -= revLen;
                                             if (waitLen == 0)
@@ -492,9 +489,9 @@ namespace Administration.helper
 
                                         try
                                         {
-                                            intGetValues = printer.ReadData(waitLen);
-                                            revLen = intGetValues.Length;
-                                            Array.Copy(intGetValues, 0, sendData, count, intGetValues.Length);
+                                            bytes = printer.ReadData(waitLen);
+                                            revLen = bytes.Length;
+                                            Array.Copy(bytes, 0, replyData, count, bytes.Length);
                                             count += revLen;
                                             waitLen -= revLen;
                                         }
@@ -515,17 +512,17 @@ namespace Administration.helper
                                     this.DownloadAction(DownloadStatus.DataIsMissed, null);
                                     return;
                                 }
-                                isopen = sendData[0] == 27 && sendData[1] == 28 && sendData[2] == 38 && sendData[7] == 0x00;
+                                succeeded = replyData[0] == 27 && replyData[1] == 28 && replyData[2] == 38 && replyData[7] == 0x00;
                                 #endregion
                             }
                             catch (Exception err)
                             {
-                                isopen = false;
+                                succeeded = false;
                                 throw (err);
                             }
-                        } while (!isopen && intRetryTime++ < 3 && !StopFlag);
+                        } while (!succeeded && intRetryTime++ < 3 && !StopFlag);
 
-                        if (!isopen)
+                        if (!succeeded)
                         {
 
                             // A packet that is not acknowledged ends the download here without
@@ -561,11 +558,11 @@ namespace Administration.helper
             Object[] objs;
             try
             {
-                byte[] intGetValues;
+                byte[] bytes;
 
-                uint dowloadCount = 1024;
+                uint packetSize = 1024;
                 long fileDownloadLength = 0;
-                bool isopen = false;
+                bool succeeded = false;
                 if (!printer.IsOpen)
                 {
                     printer.OpenPort();
@@ -583,7 +580,7 @@ namespace Administration.helper
                     try
                     {
                         printer.OpenPort();
-                        isopen = true;
+                        succeeded = true;
                         break;
 
                     }
@@ -592,27 +589,27 @@ namespace Administration.helper
 
                     }
                 }
-                if (!isopen)
+                if (!succeeded)
                 {
                     DownloadAction(DownloadStatus.RestartPrinterFailed, null);
                     return;
                 }
                 this.ClearBuffer();
 
-                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out dowloadCount))
+                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out packetSize))
                 {
-                    dowloadCount = 1024;
+                    packetSize = 1024;
                 }
 
-                byte[] sendData = null;
-                byte submandate = 29; //附加的个子命令之外的其他数据的总长度
+                byte[] replyData = null;
+                byte headerLength = 29; //附加的个子命令之外的其他数据的总长度
                 byte[] packetdata = null;
-                sendData = new byte[8];
-                isopen = false;
+                replyData = new byte[8];
+                succeeded = false;
 
                 using (FileStream fs = new System.IO.FileStream(strFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
-                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
+                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(packetSize)));
                     if (intCrcPackCount == 0)
                     {
                         this.DownloadAction(DownloadStatus.FileIsNull, null);
@@ -629,9 +626,9 @@ namespace Administration.helper
                             this.DownloadAction(DownloadStatus.Cancel, null);
                             return;
                         }
-                        if (fileByteremining > dowloadCount)
+                        if (fileByteremining > packetSize)
                         {
-                            packagecontentlenth = (int)dowloadCount;
+                            packagecontentlenth = (int)packetSize;
                             fileByteremining -= packagecontentlenth;
                         }
                         else
@@ -639,7 +636,7 @@ namespace Administration.helper
                             packagecontentlenth = fileByteremining;
                         }
 
-                        packetdata = new byte[submandate + packagecontentlenth];
+                        packetdata = new byte[headerLength + packagecontentlenth];
                         packetdata[0] = 27;
                         packetdata[1] = 28;
                         packetdata[2] = 38;
@@ -659,15 +656,15 @@ namespace Administration.helper
                         packetdata[16] = 10;
 
                         if (packagecontentlenth > 0)
-                            fs.Read(packetdata, submandate, packagecontentlenth);
+                            fs.Read(packetdata, headerLength, packagecontentlenth);
 
-                        intGetValues = BitConverter.GetBytes(j * dowloadCount);
-                        Array.Copy(intGetValues, 0, packetdata, 17, intGetValues.Length);
-                        intGetValues = BitConverter.GetBytes((int)packagecontentlenth);
-                        Array.Copy(intGetValues, 0, packetdata, 21, intGetValues.Length);
-                        uint intCRC32 = CheckCrc.GetCrc32_1(packetdata, 29, (uint)packagecontentlenth);
-                        intGetValues = BitConverter.GetBytes(intCRC32);
-                        Array.Copy(intGetValues, 0, packetdata, 25, intGetValues.Length);
+                        bytes = BitConverter.GetBytes(j * packetSize);
+                        Array.Copy(bytes, 0, packetdata, 17, bytes.Length);
+                        bytes = BitConverter.GetBytes(packagecontentlenth);
+                        Array.Copy(bytes, 0, packetdata, 21, bytes.Length);
+                        uint intCRC32 = CheckCrc.GetCrc32(packetdata, headerLength, (uint)packagecontentlenth);
+                        bytes = BitConverter.GetBytes(intCRC32);
+                        Array.Copy(bytes, 0, packetdata, 25, bytes.Length);
 
                         int intRetryTime = 0;
                         do
@@ -675,14 +672,14 @@ namespace Administration.helper
                             try
                             {
                                 #region send
-                                for (int i = 0; i < sendData.Length; i++)
+                                for (int i = 0; i < replyData.Length; i++)
                                 {
-                                    sendData[i] = 0;
+                                    replyData[i] = 0;
                                 }
                                 printer.WriteData(packetdata, 0, packetdata.Length);
 
                                 int revLen = 0;//已接收的字节数
-                                int waitLen = sendData.Length;//还需接受的长度
+                                int waitLen = replyData.Length;//还需接受的长度
                                 int count = 0;//读取次数
 
                                 if (j == intCrcPackCount - 1)
@@ -694,9 +691,9 @@ namespace Administration.helper
                                         System.Threading.Thread.Sleep(500);
                                         try
                                         {
-                                            intGetValues = printer.ReadData(waitLen);
-                                            revLen = intGetValues.Length;
-                                            Array.Copy(intGetValues, 0, sendData, count, intGetValues.Length);
+                                            bytes = printer.ReadData(waitLen);
+                                            revLen = bytes.Length;
+                                            Array.Copy(bytes, 0, replyData, count, bytes.Length);
                                             count += revLen;
                                             waitLen -= revLen;
                                             if (waitLen == 0)
@@ -721,9 +718,9 @@ namespace Administration.helper
                                         y++;
                                         try
                                         {
-                                            intGetValues = printer.ReadData(waitLen);
-                                            revLen = intGetValues.Length;
-                                            Array.Copy(intGetValues, 0, sendData, count, intGetValues.Length);
+                                            bytes = printer.ReadData(waitLen);
+                                            revLen = bytes.Length;
+                                            Array.Copy(bytes, 0, replyData, count, bytes.Length);
                                             count += revLen;
                                             waitLen -= revLen;
                                         }
@@ -741,17 +738,17 @@ namespace Administration.helper
                                     this.DownloadAction(DownloadStatus.DataIsMissed, null);
                                     return;
                                 }
-                                isopen = sendData[0] == 27 && sendData[1] == 28 && sendData[2] == 38 && sendData[7] == 0x00;
+                                succeeded = replyData[0] == 27 && replyData[1] == 28 && replyData[2] == 38 && replyData[7] == 0x00;
                                 #endregion
                             }
                             catch (Exception err)
                             {
-                                isopen = false;
+                                succeeded = false;
                                 throw (err);
                             }
-                        } while (!isopen && intRetryTime++ < 3 && !StopFlag);
+                        } while (!succeeded && intRetryTime++ < 3 && !StopFlag);
 
-                        if (!isopen)
+                        if (!succeeded)
                         {
 
                             this.DownloadAction(StopFlag ? DownloadStatus.Cancel : DownloadStatus.SlaveResponseFailed, null);
@@ -794,9 +791,9 @@ namespace Administration.helper
             long fileDownloadLength = 0;
             int fileTransferPackage = 0;
 
-            uint dowloadCount = 1024;
+            uint packetSize = 1024;
             long fileDownloadLength_Send = 0;
-            bool isopen = false;
+            bool succeeded = false;
             // Opening, restarting and the parameter read are inside the try, so their failures
             // are reported as Exception and the port is closed by the finally.
             try
@@ -815,7 +812,7 @@ namespace Administration.helper
                     try
                     {
                         printer.OpenPort();
-                        isopen = true;
+                        succeeded = true;
                         break;
 
                     }
@@ -824,55 +821,53 @@ namespace Administration.helper
 
                     }
                 }
-                if (!isopen)
+                if (!succeeded)
                 {
                     DownloadAction(DownloadStatus.RestartPrinterFailed, null);
                     return;
                 }
                 this.ClearBuffer();
 
-                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out dowloadCount))
+                if (!this.GetValueParam("IDX_DOWNLOAD_COUNT", out packetSize))
                 {
-                    dowloadCount = 1024;
+                    packetSize = 1024;
                 }
 
                 // The file is opened once only to count packets and bytes; the second open below
                 // does the actual sending.
                 using (FileStream fs = new System.IO.FileStream(fileName, FileMode.Open, FileAccess.Read))
                 {
-                    intSendPackageCount += Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
+                    intSendPackageCount += Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(packetSize)));
                     fileDownloadLength += fs.Length;
                     fs.Close();
                 }
 
-                long fileUploadIndex = 0;
-                byte[] byFileData = null;
+                byte[] replyData = null;
 
                 int intUploadTime = 0;
                 // The header here is 39 bytes: a 27-byte command text, offset at 27, length at 31,
                 // CRC32 of the data at 35.
-                byte submandate = 39; //附加的个子命令之外的其他数据的总长度
+                byte headerLength = 39; //附加的个子命令之外的其他数据的总长度
 
                 byte[] packetdata = null;
 
-                byFileData = new byte[8];
-                isopen = false;
+                replyData = new byte[8];
+                succeeded = false;
 
                 using (FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
-                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(dowloadCount)));
+                    int intCrcPackCount = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(fs.Length) / Convert.ToDouble(packetSize)));
                     // As in the Bluetooth path, the total is the file size in kilobytes and the
                     // count is the number of packets.
                     objs = new object[2] { "0/" + Math.Ceiling(fs.Length / 1024.0) + "K", intSendPackageCount };
                     this.DownloadAction(DownloadStatus.Start, objs);
                     int fileByteremining = (int)fs.Length;
                     int packagecontentlenth;
-                    fileUploadIndex = 0;
                     for (int j = 0; j < intCrcPackCount; j++)
                     {
-                        if (fileByteremining > dowloadCount)
+                        if (fileByteremining > packetSize)
                         {
-                            packagecontentlenth = (int)dowloadCount;
+                            packagecontentlenth = (int)packetSize;
                             fileByteremining -= packagecontentlenth;
                         }
                         else
@@ -880,7 +875,7 @@ namespace Administration.helper
                             packagecontentlenth = fileByteremining;
                         }
 
-                        packetdata = new byte[submandate + packagecontentlenth];
+                        packetdata = new byte[headerLength + packagecontentlenth];
                         packetdata[0] = 27;
                         packetdata[1] = 28;
                         packetdata[2] = 38;
@@ -910,13 +905,13 @@ namespace Administration.helper
                         packetdata[26] = 10;            //换行
 
                         if (packagecontentlenth > 0)
-                            fs.Read(packetdata, submandate, packagecontentlenth);
+                            fs.Read(packetdata, headerLength, packagecontentlenth);
 
                         // The CRC is cast to int only to reuse the helper; the four bytes written
                         // are the same as the unsigned value's.
-                        Int32ToByteArray((int)(j * dowloadCount), packetdata, 27);
-                        Int32ToByteArray((int)packagecontentlenth, packetdata, 31);
-                        uint intCRC32 = CheckCrc.GetCrc32_1(packetdata, submandate, (uint)packagecontentlenth);
+                        Int32ToByteArray((int)(j * packetSize), packetdata, 27);
+                        Int32ToByteArray(packagecontentlenth, packetdata, 31);
+                        uint intCRC32 = CheckCrc.GetCrc32(packetdata, headerLength, (uint)packagecontentlenth);
                         Int32ToByteArray((int)intCRC32, packetdata, 35);
 
                         intUploadTime = 0;
@@ -925,15 +920,15 @@ namespace Administration.helper
                             try
                             {
                                 #region send
-                                for (int i = 0; i < byFileData.Length; i++)
+                                for (int i = 0; i < replyData.Length; i++)
                                 {
-                                    byFileData[i] = 0;
+                                    replyData[i] = 0;
                                 }
                                 printer.WriteData(packetdata, 0, packetdata.Length);
 
                                 int readLen = 0;//本次读取的字节数
                                 int revLen = 0;//已接收的字节数
-                                int waitLen = byFileData.Length;//还需接受的长度
+                                int waitLen = replyData.Length;//还需接受的长度
                                 int count = 0;//读取次数
 
                                 // The last packet is polled every 500 ms, up to 30 times, as in
@@ -951,7 +946,7 @@ namespace Administration.helper
                                             // As in the Bluetooth path, partial reads are appended
                                             // at revLen.
                                             byte[] part = printer.ReadData(waitLen, out readLen);
-                                            Array.Copy(part, 0, byFileData, revLen, readLen);
+                                            Array.Copy(part, 0, replyData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                             if (waitLen == 0)
@@ -978,7 +973,7 @@ namespace Administration.helper
                                         {
                                             readLen = 0;
                                             byte[] part = printer.ReadData(waitLen, out readLen);
-                                            Array.Copy(part, 0, byFileData, revLen, readLen);
+                                            Array.Copy(part, 0, replyData, revLen, readLen);
                                             revLen += readLen;
                                             waitLen -= readLen;
                                         }
@@ -997,19 +992,19 @@ namespace Administration.helper
                                 {
                                     this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
                                 }
-                                isopen = byFileData[0] == 27 && byFileData[1] == 28 && byFileData[2] == 38 && byFileData[7] == 0x00;
+                                succeeded = replyData[0] == 27 && replyData[1] == 28 && replyData[2] == 38 && replyData[7] == 0x00;
                                 #endregion
                             }
                             catch (Exception err)
                             {
-                                isopen = false;
+                                succeeded = false;
                                 throw (err);
                             }
-                        } while (!isopen && intUploadTime++ < 3);
+                        } while (!succeeded && intUploadTime++ < 3);
 
                         // After four failed tries the failure is reported and the download ends
                         // without Success.
-                        if (!isopen)
+                        if (!succeeded)
                         {
 
                             this.DownloadAction(DownloadStatus.SlaveResponseFailed, null);
@@ -1060,8 +1055,8 @@ namespace Administration.helper
         /// </summary>
         public bool GetValueParam(string strParamKey, out uint intValue)
         {
-            byte[] strCommand = CommonCommand.GetCommand_GetVal(strParamKey);
-            printer.WriteData(strCommand);
+            byte[] byteCommand = CommonCommand.GetCommand_GetVal(strParamKey);
+            printer.WriteData(byteCommand);
             byte[] bytes = printer.ReadData();
             if (bytes.Length >= 4)
             {
@@ -1078,8 +1073,8 @@ namespace Administration.helper
         // Do Action
         public bool DoAction(string strDoCommand)
         {
-            byte[] strCommand = CommonCommand.GetCommand_Do(strDoCommand);
-            printer.WriteData(strCommand);
+            byte[] byteCommand = CommonCommand.GetCommand_Do(strDoCommand);
+            printer.WriteData(byteCommand);
             return true;
         }
 
