@@ -14,7 +14,7 @@ namespace Administration.helper
         /// Anchored pattern for an 11-character number starting with 1; IsPhoneNumber checks the
         /// length before matching.
         /// </summary>
-        static string path = "^1[0-9][0-9]{9}$";
+        static string phonePattern = "^1[0-9][0-9]{9}$";
 
         /// <summary>
         ///     解压加密zip包
@@ -168,8 +168,7 @@ namespace Administration.helper
 
         public static List<string> InitLocalprinter()
         {
-            List<string> p_List_Printer = LocalPrinter.GetLocalPrinters();
-            return p_List_Printer;
+            return LocalPrinter.GetLocalPrinters();
         }
 
         /// <summary> 
@@ -184,7 +183,7 @@ namespace Administration.helper
             {
                 if (phonenumber.Length == 11)
                 {
-                    bool isMatch = Regex.IsMatch(phonenumber, path);
+                    bool isMatch = Regex.IsMatch(phonenumber, phonePattern);
                     if (isMatch)
                     {
                         return true;
@@ -254,8 +253,7 @@ namespace Administration.helper
             }
             // Drops the trailing "&"; an empty dictionary, or one holding only empty keys, makes
             // Substring throw ArgumentOutOfRangeException.
-            string resultStr = query.ToString().Substring(0, query.Length - 1);
-            return resultStr;
+            return query.ToString().Substring(0, query.Length - 1);
         }
 
         /// <summary>

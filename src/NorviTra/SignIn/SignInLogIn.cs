@@ -175,8 +175,8 @@ namespace NorviTra.SignIn
                     return false;
                 string account = SignInLanguageAdmin.Read(SignInLanguageAdmin._DefaultLanguage, "account", "");  //账户
                 string password = SignInLanguageAdmin.Read(SignInLanguageAdmin._DefaultLanguage, "password", "");  //密码
-                var RReturn = Login(account, password);
-                return RReturn != null && RReturn.Success.ToLower() == "true";
+                var reply = Login(account, password);
+                return reply != null && reply.Success.ToLower() == "true";
             }
             catch (Exception ex)
             {
@@ -191,7 +191,7 @@ namespace NorviTra.SignIn
         /// </summary>
         public static SignInJson.RegistrationReturn1 Login(string account, string password)
         {
-            object sIS;
+            object request;
             string accountNumber;
             if (SignInPublic.IsEmail(account.Replace("\0", "")))
             {
@@ -207,7 +207,7 @@ namespace NorviTra.SignIn
                 email.password = password.Replace("\0", "");
                 email.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
                 accountNumber = email.email;
-                sIS = email;
+                request = email;
             }
             else if (SignInPublic.IsPhoneNumber(account.Replace("\0", "")))
             {
@@ -222,7 +222,7 @@ namespace NorviTra.SignIn
                 phone.password = password.Replace("\0", "");
                 phone.timestamp = SignInPublic.GettimeStamp(DateTime.Now);
                 accountNumber = phone.phone;
-                sIS = phone;
+                request = phone;
             }
             else
                 return null;
@@ -235,7 +235,7 @@ namespace NorviTra.SignIn
             ServicePointManager.Expect100Continue = true;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             IDictionary<string, string> dic = new SortedDictionary<string, string>();
-            foreach (FieldInfo item in sIS.GetType().GetFields())
+            foreach (FieldInfo item in request.GetType().GetFields())
             {
                 if (item.Name == "timestam")
                 {
@@ -243,14 +243,14 @@ namespace NorviTra.SignIn
                 }
                 else
                 {
-                    dic.Add(item.Name, item.GetValue(sIS).ToString());
+                    dic.Add(item.Name, item.GetValue(request).ToString());
                 }
             }
-            sIS.GetType().GetField("signature").SetValue(sIS, SignInPublic.SHA(SignInPublic.GetSignContent(dic)));
+            request.GetType().GetField("signature").SetValue(request, SignInPublic.SHA(SignInPublic.GetSignContent(dic)));
             NameValueCollection parameters = new NameValueCollection();
-            foreach (FieldInfo item in sIS.GetType().GetFields())
+            foreach (FieldInfo item in request.GetType().GetFields())
             {
-                parameters.Add(item.Name, item.GetValue(sIS).ToString());
+                parameters.Add(item.Name, item.GetValue(request).ToString());
             }
             byte[] result;
             using (WebClient client = new WebClient())
@@ -258,21 +258,21 @@ namespace NorviTra.SignIn
                 client.Headers.Add("language", SignInLanguageAdmin.LanguageMappingTable(SignInLanguageAdmin._DefaultLanguage));
                 result = client.UploadValues(SignInPublic.GeturlRegister, "POST", parameters);
             }
-            string datetime = Encoding.UTF8.GetString(result);
-            var RReturn = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(datetime);
-            if (RReturn.Success.ToLower() == "true")
+            string json = Encoding.UTF8.GetString(result);
+            var reply = JsonConvert.DeserializeObject<SignInJson.RegistrationReturn1>(json);
+            if (reply.Success.ToLower() == "true")
             {
-                SignInPublic.userId = RReturn.data.userid;
-                SignInPublic.head_pic = RReturn.data.head_pic;
-                SignInPublic.token = RReturn.data.token;
-                SignInPublic.phone = RReturn.data.phone;
-                SignInPublic.email = RReturn.data.email;
-                SignInPublic.userName = RReturn.data.username;
+                SignInPublic.userId = reply.data.userid;
+                SignInPublic.head_pic = reply.data.head_pic;
+                SignInPublic.token = reply.data.token;
+                SignInPublic.phone = reply.data.phone;
+                SignInPublic.email = reply.data.email;
+                SignInPublic.userName = reply.data.username;
                 SignInStruct.accountNumber = accountNumber;
             }
             else
                 SignInStruct.accountNumber = string.Empty;
-            return RReturn;
+            return reply;
         }
     }
 }

@@ -46,7 +46,7 @@ namespace NorviTra.SignIn
         /// <summary>
         /// Pattern for 11-digit mobile numbers by leading prefix.
         /// </summary>
-        static string path = @"^(13[0-9]|14[57]|15[0-9]|16[5]|17[13678]|18[0-9]|19[89])\d{8}$";
+        static string phonePattern = @"^(13[0-9]|14[57]|15[0-9]|16[5]|17[13678]|18[0-9]|19[89])\d{8}$";
         /// <summary>
         /// 手机号码匹配
         /// </summary>
@@ -60,8 +60,8 @@ namespace NorviTra.SignIn
                 // logged and reported as false.
                 if (phonenumber.Length == 11) 
                 { 
-                    bool wrong = Regex.IsMatch(phonenumber, path); 
-                    if (wrong) 
+                    bool isMatch = Regex.IsMatch(phonenumber, phonePattern); 
+                    if (isMatch) 
                     { 
                         return true; 
                     } 
@@ -82,21 +82,11 @@ namespace NorviTra.SignIn
         /// <returns>如果是有效的邮箱则回传true，如果是无效的邮箱则回传false</returns>
         public static bool IsEmail(string str)
         {
-            bool result = true;
             // The pattern is anchored, so the whole string must be the address, and the domain
             // needs a dot before its last part.
             string Efmt = @"^([\w|\.^\-]+)@([\w|\.^-]+)\.([\w^\-|\.]+)$";
             Match m = Regex.Match(str, Efmt);
-            if (m.Success)
-            {
-                result = true;
-            }
-            else
-            {
-                result = false;
-            }
-
-            return result;
+            return m.Success;
         }
         /// <summary>
         /// SHA小写加密
@@ -157,9 +147,7 @@ namespace NorviTra.SignIn
                 }
             }
             // If no key is added, query.Length is 0 and Substring(0, -1) throws.
-            string content = query.ToString().Substring(0, query.Length - 1);
-
-            return content;
+            return query.ToString().Substring(0, query.Length - 1);
         }
         /// <summary>
         /// 获取时间戳

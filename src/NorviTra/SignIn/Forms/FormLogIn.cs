@@ -28,16 +28,16 @@ namespace SignIn.Forms
             }
             try
             {
-                SignInJson.RegistrationReturn1 RReturn = SignInLogIn.Login(account, TxtPassword.Text);
-                if (RReturn == null)
+                SignInJson.RegistrationReturn1 reply = SignInLogIn.Login(account, TxtPassword.Text);
+                if (reply == null)
                     return;
-                if (RReturn.Success.ToLower() == "true")
+                if (reply.Success.ToLower() == "true")
                 {
                     this.DialogResult = DialogResult.OK;
                     this.Close();
                 }
                 else
-                    Administration.helper.Public.Tipsshow(RReturn.Reason);
+                    Administration.helper.Public.Tipsshow(reply.Reason);
             }
             catch (WebException ex)
             {
