@@ -180,8 +180,8 @@ namespace Administration.Controls
                     // the button and stops the uninstall.
                     if (model.Contains("Toshiba") || model.Contains("Zebra"))
                     {
-                        bool isConfirmOvertime = helper.Public.Tipsshow(helper.language.UninstallingWill);
-                        if (!isConfirmOvertime)
+                        bool isConfirmed = helper.Public.Tipsshow(helper.language.UninstallingWill);
+                        if (!isConfirmed)
                         {
                             this.Invoke(new Action(() => this.BtnUnload.Enabled = true));
                             return;

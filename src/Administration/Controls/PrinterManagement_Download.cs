@@ -213,7 +213,6 @@ namespace Administration.Controls
                     // The model string is used as the Windows printer name, so printing works only
                     // when the queue is named exactly like the model.
                     pd.PrinterSettings.PrinterName = model;
-                    PaperSize paper = pd.DefaultPageSettings.PaperSize;
                     pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
                     pd.Print();
                 }

@@ -55,7 +55,7 @@ namespace Administration.helper
             // Zeroing the handle after destroy makes repeated Dispose calls harmless.
             if (usbport != IntPtr.Zero)
             {
-                int ret = dalnerix_io_port_destroy(usbport);
+                dalnerix_io_port_destroy(usbport);
                 usbport = IntPtr.Zero;
             }
         }
@@ -85,7 +85,6 @@ namespace Administration.helper
             {
                 ret = dalnerix_io_control(usbport,
                (int)PrinterIOControlID.DALNERIX_IO_CONTROL_UNLOAD_USB_KERNELDRIVER, "", null, 0, inbuf, 1, ref returns);
-                bool isunloadok = inbuf[0] != 0;
             }
 
             IsOpen = true;
@@ -143,7 +142,7 @@ namespace Administration.helper
             int count = 0;
             // The native return code is ignored; a failed read yields whatever count was reported,
             // often an empty array.
-            int ret = dalnerix_io_read(usbport, data, 0, data.Length, ref count);
+            dalnerix_io_read(usbport, data, 0, data.Length, ref count);
 
             // The reported count must not exceed intLength or the copy throws.
             byte[] sBuffer = new byte[count];
@@ -158,7 +157,7 @@ namespace Administration.helper
         {
             byte[] data = new byte[intLength];
             int count = 0;
-            int ret = dalnerix_io_read(usbport, data, 0, data.Length, ref count);
+            dalnerix_io_read(usbport, data, 0, data.Length, ref count);
 
 
             byte[] sBuffer = new byte[count];
