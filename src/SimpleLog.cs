@@ -32,19 +32,19 @@ public static class SimpleLog
     /// 输入Log日志，自动以时间目录存储
     /// </summary>
     /// <param name="ex"></param>
-    /// <param name="Marque"></param>
+    /// <param name="tag"></param>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static void Log(Exception ex, string Marque)
+    public static void Log(Exception ex, string tag)
     {
-        Log(ex.ToString(), Marque);
+        Log(ex.ToString(), tag);
     }
     /// <summary>
     /// 输入Log日志，自动以时间目录存储
     /// </summary>
     /// <param name="content"></param>
-    /// <param name="Marque"></param>
+    /// <param name="tag"></param>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static void Log(string content, string Marque)
+    public static void Log(string content, string tag)
     {
         // Any failure while writing the log is swallowed, so logging never throws into the caller.
         try
@@ -77,7 +77,7 @@ public static class SimpleLog
                    // true appends to the file. The writer is opened and closed on every call.
                    StreamWriter sw = new StreamWriter(dirYMD, true, Encoding.Default);
                    // HH is the 24-hour hour. The tag follows the time with no space.
-                   sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + Marque + "：" + content);
+                   sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + tag + "：" + content);
                     sw.Close();
                }
             }

@@ -142,7 +142,6 @@ public class TypeConvert
     {
         // The lambda body must be a member access such as x => x.Name. Any other body makes the
         // cast throw.
-        string str = ((MemberExpression)expr.Body).Member.Name;
-        return str;
+        return ((MemberExpression)expr.Body).Member.Name;
     }
 }

@@ -36,10 +36,7 @@ namespace Administration.helper
 
         public static string GetVersion(string path)
         {
-            string version = string.Empty;
-            FileVersionInfo f= FileVersionInfo.GetVersionInfo(path);
-            version = f.FileVersion;
-            return version;
+            return FileVersionInfo.GetVersionInfo(path).FileVersion;
         }
     }
 }
